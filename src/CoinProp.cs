@@ -203,10 +203,8 @@ public class CoinProp : PropBase
 		}
 
 		float distance = Vector3.Distance(transform.position, targetPos);
-		float max = 10;
-		// The speed grows as the coin gets closer: 100 × (1 − d/10), e.g. 50 units/s at 5 units;
-		// beyond 10 units the factor turns negative.
-		float incre = (1f - distance / max);
+		// The speed grows as the coin gets closer: 100 × (1 − d/15) within the magnet's reach.
+		float incre = (1f - distance / maxMagnetDistance);
 		transform.position = Vector3.MoveTowards (transform.position, targetPos, 100 * incre * deltaTime);
 		// Collected once it reaches or passes the target's z, even if x or y have not yet caught
 		// up.

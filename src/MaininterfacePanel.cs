@@ -62,15 +62,17 @@ public class MaininterfacePanel : PanelBase {
             {
                 selectSceneIndex = 1;
                 goLeftBtn.gameObject.SetActive(false);
-                if (!goRightBtn.activeInHierarchy) {
+                // With one building there is nothing to the right either.
+                if (buildingCount <= 1) {
+                    goRightBtn.gameObject.SetActive(false);
+                }
+                else if (!goRightBtn.activeInHierarchy) {
                     goRightBtn.gameObject.SetActive(true);
                     goRightBtn.GetComponent<UIDotweenEffect>().DotweenEffectPlay();
                 }
             }
             else if (selectSceneIndex >= buildingCount)
             {
-                // If buildingCount is 1, the first branch wins, so the right arrow stays visible
-                // even though there is nothing to its right.
                 selectSceneIndex = buildingCount;
                 if (!goLeftBtn.activeInHierarchy) {
                     goLeftBtn.gameObject.SetActive(true);

@@ -1,4 +1,3 @@
-using ElveRoTcpClient;
 using UnityEngine.UI;
 using UnityEngine;
 using DG.Tweening;
@@ -139,12 +138,11 @@ public class RankingItem : MonoBehaviour
     {
         // Any dan not listed here falls back to the king icon.
         string icon_name = "icon_king";
+        // A reused row shows its image again for any dan but -1.
+        danImage.gameObject.SetActive(dan != -1);
         switch (dan)
         {
             case -1:
-                // The image is hidden but its sprite is still set below; other dan values never
-                // reactivate it, so a reused row stays hidden.
-                danImage.gameObject.SetActive(false);
                 break;
             case 1:
                 icon_name = "icon_king";

@@ -610,12 +610,11 @@ public class RankingPanel : PanelBase
         // Starts at "icon_king", so any season_dan value not listed below still shows the king
         // icon.
         string danImageText = "icon_king";
+        // Hidden for SeasonDan.Null only; a later profile with a real tier shows it again.
+        seasonDanImage.gameObject.SetActive((int)curUserDict["season_dan"] != (int)SeasonDan.Null);
         switch ((int)curUserDict["season_dan"])
         {
             case (int)SeasonDan.Null:
-                // Hides the tier image for SeasonDan.Null. Nothing in this method turns it back
-                // on, so a later profile with a real tier keeps it hidden.
-                seasonDanImage.gameObject.SetActive(false);
                 break;
             case (int)SeasonDan.King:
                 danImageText = "icon_king";

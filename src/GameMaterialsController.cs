@@ -56,6 +56,7 @@ public class GameMaterialsController : MonoBehaviour
 	void Awake ()
 	{
 		Instance = this;
+		GameController.Instance.gameStateChangeEvent += GameStateChange;
 	}
 
 	/// <summary>

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// 主界面底部按钮栏
+/// </summary>
+public class BottomParts : PanelBase
+{
+    public static BottomParts Instance;
+
+    public override void InitPanel()
+    {
+        Instance = this;
+        base.InitPanel();
+    }
+
+    /// <summary>
+    /// 移到要显示的界面所在的画布：主界面显示在它下面，其他界面盖在它上面
+    /// </summary>
+    public void ChangeParent(PanelType panelType)
+    {
+        Transform panelTran = UIManager.Instance.m_PanelDict[panelType].transform;
+        transform.SetParent(panelTran.parent);
+        transform.SetAsLastSibling();
+        if (panelType == PanelType.MaininterfacePanel)
+        {
+            transform.SetSiblingIndex(panelTran.GetSiblingIndex() + 1);
+        }
+        else
+        {
+            transform.SetSiblingIndex(panelTran.GetSiblingIndex());
+        }
+    }
+
+    /// <summary>
+    /// 宝箱按钮点击事件：离开主界面进入宝箱界面（宝箱界面关闭时栈空则回到主界面）
+    /// </summary>
+    public void TreasureOnClick()
+    {
+        AudioManager.Instance.PlaySound(SoundName.ButtonClick);
+        UIManager.Instance.HidePanel(PanelType.MaininterfacePanel);
+        UIManager.Instance.ShowPanel(PanelType.TreasurePanel);
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 按钮事件监听：挂在物体上，把点击、按下转给以该物体为参数的委托
+/// </summary>
+public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    /// <summary>
+    /// 点击（按下并在物体上抬起）
+    /// </summary>
+    public VoidDelegate onClick;
+    /// <summary>
+    /// 按下
+    /// </summary>
+    public VoidDelegate onDown;
+
+    /// <summary>
+    /// 取得物体上的监听，没有就添加一个
+    /// </summary>
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null)
+        {
+            onClick(gameObject);
+        }
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null)
+        {
+            onDown(gameObject);
+        }
+    }
+}

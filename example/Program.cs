@@ -17,8 +17,12 @@ public static class Program
 
     public static int Main()
     {
-        SceneRoot.Build();
-        Host.Wait(Program.FrameTime);
+        UIManager uiManager = SceneRoot.Build();
+        // 加载页让位（主界面出现）之后才读命令
+        for (int i = 0; i < 300 && !(uiManager.isLoadComplete && GameObject.Find("LoadingPage") == null); i++)
+        {
+            EngineHost.Step(Program.FrameTime);
+        }
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -80,7 +84,16 @@ public static class Host
                 Click(parts[1], arg);
                 break;
             case "type":
-                Member<InputField>(parts[1]).text = arg ?? "";
+                // An InputField, or the Text that shows what was typed (NickNameSettingPanel.nickName)
+                Component typed = Member<Component>(parts[1]);
+                if (typed is InputField input)
+                {
+                    input.text = arg ?? "";
+                }
+                else
+                {
+                    ((Text)typed).text = arg ?? "";
+                }
                 break;
             case "toggle":
                 Member<Toggle>(parts[1]).isOn = arg == "on";

@@ -33,9 +33,9 @@ public class MonthCardGiftRewardPanel : PanelBase {
         for(int i = propTypeArray.Length, iMax = i; i > 0; --i) {
             SingletonBase<PlayerData>.Instance.AddPropNum(SingletonBase<PropTypeData>.Instance.GetPropType(propTypeArray[iMax - i]), propCountArray[iMax - i]);
         }
-        SingletonBase<PlayerData>.Instance.SaveData();
         SingletonBase<PlayerData>.Instance.SetMonthCardGiftRewardsState(true);
         SingletonBase<PlayerData>.Instance.SetMonthCardGiftRewardsDate(DateTime.Now.Day);
+        SingletonBase<PlayerData>.Instance.SaveData();
         UIManager.Instance.HidePanel(PanelType.MonthCardGiftRewardPanel);
     }
 

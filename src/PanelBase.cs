@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -70,10 +71,22 @@ public class PanelBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 返回键：UIManager 在本界面位于栈顶时调用，由各界面重写为自己的关闭方式
+    /// 返回键：UIManager 在本界面位于栈顶时调用，由各界面重写为自己的关闭方式；
+    /// 没有自己类的界面（如版本信息）没有关闭按钮，返回键直接关闭它
     /// </summary>
     public virtual void Back()
     {
+        if (GetType() == typeof(PanelBase))
+        {
+            foreach (KeyValuePair<PanelType, PanelBase> panel in UIManager.Instance.m_PanelDict)
+            {
+                if (panel.Value == this)
+                {
+                    UIManager.Instance.HidePanel(panel.Key);
+                    return;
+                }
+            }
+        }
     }
 
     /// <summary>

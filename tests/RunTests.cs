@@ -1,0 +1,382 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 16, 17, 25-31: pause, revive, the run clock and the run-time items built in the scene.
+/// </summary>
+public class RunTests
+{
+    static GameData Data { get { return GameData.Instance; } }
+    static GameTime Clock { get { return GameTime.Instance; } }
+
+    /// <summary>A past-tutorial save, and a run started the way the game starts one.</summary>
+    static void StartRun()
+    {
+        Harness.Start(Harness.PastTutorial);
+        UIGuide.Instance.StartGameOnClick();
+        Harness.Wait(0.5f);
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineHost.Step(Program.FrameTime);
+        }
+    }
+
+    /// <summary>An item built from its class z units ahead of the player (a child per Transform/GameObject
+    /// field), set up, then enabled and given InitData as the track does.</summary>
+    static T Item<T>(float z, int id, Action<T> setUp = null) where T : ItemBase
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T item = go.AddComponent<T>();
+        foreach (FieldInfo field in typeof(T).GetFields())
+        {
+            if (field.FieldType == typeof(Transform) || field.FieldType == typeof(GameObject))
+            {
+                Transform child = new GameObject(field.Name).transform;
+                child.SetParent(go.transform);
+                field.SetValue(item, field.FieldType == typeof(Transform) ? child : (object)child.gameObject);
+            }
+        }
+        if (setUp != null)
+        {
+            setUp(item);
+        }
+        go.transform.position = PlayerController.Instance.selfTran.position + new Vector3(0, 0, z);
+        go.SetActive(true);
+        item.InitData(id);
+        return item;
+    }
+
+    [Fact]
+    public void EscapeInARunPausesWithTheTaskAndCancelResumes()
+    {
+        Harness.Start();
+        Harness.Run("click UIGuide.StartGameOnClick");
+        Harness.Wait(1);
+        Harness.Run("key Escape");
+        float stopped = Clock.RunTime;
+        Harness.Wait(1);
+        PausePanel pause = Harness.Panel<PausePanel>(PanelType.PausePanel);
+        Assert.Equal(PanelType.PausePanel, Harness.Top);
+        Assert.Equal("在一局中收集100个能量石", pause.taskDesc.text);
+        Assert.Equal("0/100", pause.taskDetailProgressText.text);
+        Assert.True(stopped > 0.9f);
+        Assert.Equal(stopped, Clock.RunTime);
+
+        Harness.Run("click PausePanel.goCancelBtn");
+        Harness.Wait(1);
+        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
+        Assert.True(Clock.RunTime > stopped + 0.9f);
+
+        Harness.Run("key Escape");
+        Harness.Run("click PausePanel.goSureBtn");
+        Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
+        Assert.True(GameController.Instance.isGameEnd);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ReviveCountdownEndsTheRun()
+    {
+        StartRun();
+        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
+        Harness.Wait(2.5f);
+        Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
+        Harness.Wait(0.7f);
+        Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
+        Assert.True(GameController.Instance.isGameEnd);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ReviveCostsKeysDoublingUpTo128TooFewOffersTheGiftAndAnAdRevives()
+    {
+        StartRun();
+        ResurreecPanel panel = Harness.Panel<ResurreecPanel>(PanelType.ResurreecPanel);
+        PlayerMoveController move = PlayerController.Instance.playerMoveController;
+        Data.rebornTimes = 1;
+        move.isDelayDead = true;
+        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
+        Assert.Equal("4", panel.costKeyCountText.text);
+        Harness.Run("click ResurreecPanel.resurBtnGO");
+        Harness.Wait(0.2f);
+        Assert.Equal(16, Harness.Player.GetPropNum(PropType.Key));
+        Assert.Equal(2, Data.rebornTimes);
+        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
+        Assert.False(move.isDelayDead);
+
+        Data.rebornTimes = 7;
+        move.isDelayDead = true;
+        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
+        Assert.Equal("128", panel.costKeyCountText.text);
+        Harness.Run("click ResurreecPanel.resurBtnGO");
+        Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
+        Assert.Equal(16, Harness.Player.GetPropNum(PropType.Key));
+        Harness.Wait(4);
+        Assert.False(GameController.Instance.isGameEnd);
+        Harness.Run("click ShopSecondSurePanel.CancleOnClick");
+        Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
+
+        Harness.Run("click ResurreecPanel.advertiseBtn");
+        Harness.Run("send AdvertisementControl FinishAdvertisement");
+        Harness.Wait(0.2f);
+        Assert.Equal(8, Data.rebornTimes);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.False(move.isDelayDead);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void RunClockCountsWhileRunningNotWhilePausedAndStopsAtGameEnd()
+    {
+        StartRun();
+        float start = Clock.RunTime;
+        Harness.Wait(1);
+        Assert.InRange(Clock.RunTime - start, 0.95f, 1.05f);
+        GameController.Instance.Pause();
+        start = Clock.RunTime;
+        Harness.Wait(1);
+        Assert.Equal(start, Clock.RunTime);
+        Assert.Equal(0, Clock.DeltaTime);
+        GameController.Instance.Resume();
+        Harness.Wait(1);
+        Assert.InRange(Clock.RunTime - start, 0.95f, 1.05f);
+        GameController.Instance.GameEnd();
+        GameController.Instance.Resume();
+        start = Clock.RunTime;
+        Harness.Wait(1);
+        Assert.Equal(start, Clock.RunTime);
+        Assert.False(GameController.Instance.isRunning);
+    }
+
+    [Fact]
+    public void GameTimeCapsLongFramesAndEasesSlowedTimeBackToOne()
+    {
+        StartRun();
+        float start = Clock.RunTime;
+        EngineHost.Step(0.5f);
+        Assert.Equal(start + 0.1f, Clock.RunTime, 4);
+        Clock.TimeScale = 0.5f;
+        EngineHost.Step(0.1f);
+        Assert.Equal(0.05f, Clock.DeltaTime, 4);
+        Assert.Equal(0.55f, Clock.TimeScale, 4);
+        Harness.Wait(5);
+        Assert.Equal(1f, Clock.TimeScale);
+    }
+
+    [Fact]
+    public void CoinAddsEnergyOneOrTwoAndAMagnetisedCoin12AheadReachesThePlayer()
+    {
+        StartRun();
+        CoinProp coin = Item<CoinProp>(0, 1);
+        coin.GetItem();
+        Assert.Equal(1, Data.EnergyCount);
+        Assert.False(coin.gameObject.activeSelf);
+        Data.IsDoubleCoin = true;
+        coin = Item<CoinProp>(0, 1);
+        Assert.True(coin.double1Tran.gameObject.activeSelf && !coin.singleTran.gameObject.activeSelf);
+        coin.GetItem();
+        Assert.Equal(3, Data.EnergyCount);
+
+        Data.IsDoubleCoin = false;
+        coin = Item<CoinProp>(12, 1);
+        GameController.Instance.updateAction += coin.OnUpdate;
+        coin.Magnet();
+        Harness.Wait(1.5f);
+        Assert.Equal(4, Data.EnergyCount);
+        Assert.False(coin.gameObject.activeSelf);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void CoinCountersFollowDoubleMagnetFlyAndNoPropAndCoinsSpinOnlyWithin20()
+    {
+        StartRun();
+        Data.IsDoubleCoin = Data.IsMagnet = Data.IsAircraft = true;
+        Item<CoinProp>(0, 1).GetItem();
+        Data.IsDoubleCoin = Data.IsMagnet = false;
+        Data.IsGetedProp = true;
+        Item<CoinProp>(0, 1).GetItem();
+        Assert.Equal(new[] { 3, 3, 2, 3, 2 }, new[] { Data.EnergyCount, Data.TaskCollectCoin,
+            Data.TaskCollectCoinByMagnet, Data.TaskColletCoinByFly, Data.TaskSingleNoGetPropCollectEnergy });
+        Assert.Equal(Clock.RunTime, Data.PreTimeColletCoin);
+
+        CoinProp far = Item<CoinProp>(21, 1);
+        CoinProp near = Item<CoinProp>(19, 1);
+        far.OnUpdate(0.1f);
+        near.OnUpdate(0.1f);
+        Assert.Equal(0, far.singleTran.localEulerAngles.y, 3);
+        Assert.Equal(18, near.singleTran.localEulerAngles.y, 3);
+    }
+
+    [Fact]
+    public void CheckPointDropsItsRewardAheadAndEachPassCountsAndSpeedsUp()
+    {
+        StartRun();
+        CheckPointProp point = Item<CheckPointProp>(10, 2);
+        Transform reward = GameObject.Find(DropItemManager.TreasureRewardName).transform;
+        Assert.Equal(point.transform.position.z - 2, reward.position.z, 3);
+        for (int i = 0; i < 3; i++)
+        {
+            point.GetItem();
+        }
+        Assert.Equal(3, Data.TaskGoThroughCheckPoint);
+        Assert.Equal(3, Data.checkPointCount);
+        Assert.Equal(3, PlayerMoveData.Instance.SpeedLevel);
+        Assert.Equal(3, PlayerController.Instance.playerMoveController.SpeedLevel);
+        Assert.Single(AutoGiftCheck.Instance.CheckPopGift());
+        point.Recycle();
+        Assert.False(reward.gameObject.activeSelf);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void GuideCameraAndBackgroundPropsActWhenTouched()
+    {
+        StartRun();
+        GuideProp guide = Item<GuideProp>(0, 3, g => g.inputType = PlayerInputType.Null);
+        guide.GetItem();
+        Assert.Equal(GuideStep.GameStartOperation, UIGuide.Instance.curGuideStep);
+        Assert.False(Data.IsPause);
+        guide.inputType = PlayerInputType.Up;
+        guide.GetItem();
+        Assert.True(UIGuide.Instance.GameUpOperationObj.activeInHierarchy);
+        Assert.True(Data.IsPause);
+        Assert.Equal(0, Clock.TimeScale);
+
+        CameraProp camera = Item<CameraProp>(0, 4);
+        camera.GetItem();
+        Assert.Equal(PlayerCamera.CameraType.SingleRun, PlayerCamera.Instance.curCameraType);
+        camera.isSingleRun = false;
+        camera.GetItem();
+        Assert.Equal(PlayerCamera.CameraType.Run, PlayerCamera.Instance.curCameraType);
+
+        BgPsProp bg = Item<BgPsProp>(0, 5);
+        bg.GetItem();
+        Assert.True(BgCamera.Instance.bgPS.isPlaying);
+        bg.isShowPS = false;
+        bg.GetItem();
+        Assert.False(BgCamera.Instance.bgPS.gameObject.activeSelf);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void GroupUpdatesItsItemsMovesBackAndFansCoinAngles()
+    {
+        StartRun();
+        GroupBase group = Item<GroupBase>(10, 21, g => g.moveSpeed = 5);
+        CoinProp coin = Item<CoinProp>(10, 1);
+        group.itemList.Add(coin);
+        group.itemList.Add(Item<CommonObs>(10, 13));
+        coin.SetEulerAngles(group.GetCoinEulerAngles());
+        Assert.Equal(15, group.GetCoinEulerAngles());
+        Assert.Equal(30, group.GetCoinEulerAngles());
+        float z = group.transform.position.z;
+        group.OnUpdate(0.1f);
+        Assert.Equal(z - 0.5f, group.transform.position.z, 3);
+        Assert.Equal(18, coin.singleTran.localEulerAngles.y, 3);
+    }
+
+    [Fact]
+    public void FallingBallDropsOnlyNearThePlayerLandsIn1_4sThenRolls()
+    {
+        StartRun();
+        BigBallObs ball = Item<BigBallObs>(45, 11, b => { b.isFallDown = true; b.moveSpeed = 10; });
+        Assert.Equal(39.2f, ball.transform.position.y, 3);
+        ball.OnUpdate(0.1f);
+        Assert.False(ball.modelTran.gameObject.activeSelf);
+        ball.transform.position -= new Vector3(0, 0, 10);
+        ball.OnUpdate(0.1f);
+        Assert.True(ball.modelTran.gameObject.activeSelf);
+        for (int i = 0; i < 13; i++)
+        {
+            ball.OnUpdate(0.1f);
+        }
+        Assert.True(ball.transform.position.y > 0);
+        Assert.False(ball.shadowGO.activeSelf);
+        ball.OnUpdate(0.1f);
+        Assert.Equal(0, ball.transform.position.y);
+        Assert.True(ball.shadowGO.activeSelf);
+        float z = ball.transform.position.z;
+        ball.OnUpdate(0.1f);
+        Assert.Equal(z - 1, ball.transform.position.z, 3);
+    }
+
+    [Fact]
+    public void ItemCollidersTurnOnWithin20UnitsAtEveryFifthFrameAndLanesAndAnimatorFollow()
+    {
+        StartRun();
+        BoxCollider collider = new GameObject("FrontBoxClider").AddComponent<BoxCollider>();
+        collider.size = new Vector3(5, 1, 1);
+        CommonObs obs = Item<CommonObs>(25, 13, o =>
+        {
+            o.isCheckMultiLane = true;
+            collider.transform.SetParent(o.transform);
+        });
+        Assert.False(collider.enabled);
+        Frames(1);
+        obs.transform.position = PlayerController.Instance.selfTran.position + new Vector3(0, 0, 10);
+        Frames(4);
+        Assert.False(collider.enabled);
+        Frames(1);
+        Assert.True(collider.enabled);
+        Assert.Equal(new[] { LaneType.Center, LaneType.Left, LaneType.Right }, obs.laneList);
+
+        ItemAnimatorManager anim = new GameObject("Anim").AddComponent<ItemAnimatorManager>();
+        Animator animator = anim.GetComponent<Animator>();
+        Assert.Equal(AnimatorCullingMode.AlwaysAnimate, animator.cullingMode);
+        anim.FallDown();
+        anim.SetSpeed(2);
+        anim.gameObject.SetActive(false);
+        Assert.Equal(AnimatorCullingMode.CullCompletely, animator.cullingMode);
+        Assert.Equal(new[] { "FallDownTrigger" }, animator.triggerHistory);
+        Assert.Equal(2, animator.speed);
+    }
+
+    [Fact]
+    public void TrackCurvesToTheSceneOffsetPausingWithTheGameAndCountsSharedMaterials()
+    {
+        StartRun();
+        GameMaterialsController curve = GameMaterialsController.Instance;
+        Material mat = Resources.Load<Material>("Track");
+        Action<CommonObs> paint = o => o.gameObject.AddComponent<MeshRenderer>().sharedMaterial = mat;
+        CommonObs a = Item<CommonObs>(30, 13, paint);
+        CommonObs b = Item<CommonObs>(30, 13, paint);
+        Harness.Wait(0.2f);
+        Assert.Equal(new[] { mat }, curve.usingMaterialList);
+
+        Vector4 offset = new Vector4(4, -2, 0, 0);
+        curve.curveConfigure = new[] { new CurveConfigure { changeTime = 1, sceneType = (SceneType)1, curveOffset = offset } };
+        curve.ChangeCurve((SceneType)1);
+        Harness.Wait(0.5f);
+        GameController.Instance.Pause();
+        Vector4 half = mat.GetVector("_UVOffset");
+        Assert.InRange(half.x, 1f, 3.5f);
+        Harness.Wait(1);
+        Assert.Equal(half, curve.curveOffset);
+        GameController.Instance.Resume();
+        Harness.Wait(1);
+        Assert.Equal(offset, curve.curveOffset);
+        Assert.Equal(1, mat.GetFloat("_TurnOnCurve"));
+
+        a.gameObject.SetActive(false);
+        Harness.Wait(0.2f);
+        Assert.Equal(1, mat.GetFloat("_TurnOnCurve"));
+        b.gameObject.SetActive(false);
+        Harness.Wait(0.2f);
+        Assert.Empty(curve.usingMaterialList);
+        Assert.Equal(0, mat.GetFloat("_TurnOnCurve"));
+        Assert.Equal(Vector4.zero, mat.GetVector("_UVOffset"));
+
+        curve.ChangeToStright();
+        Harness.Wait(3.2f);
+        Assert.False(curve.turnOnCurve);
+        Assert.Equal(Vector4.zero, curve.curveOffset);
+    }
+}

@@ -1,0 +1,454 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 3, 4, 5, 6, 9, 10, 11, 12, 13, 14, 15, 18, 22, 33 (scenes, unlock, ads, offers, shop, gifts,
+/// treasure) and the rules under them: treasure states and timers, the key-for-energy rate, ad daily
+/// maximum and interval, auto-pop order.
+/// </summary>
+public class ShopTests
+{
+    static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
+
+    /// <summary>Past the tutorial, signed in today, the version info closed: the main panel has focus.</summary>
+    static MaininterfacePanel ToMain(string sections = "")
+    {
+        Harness.Start(Harness.PastTutorial + Signed + sections);
+        UIManager.Instance.HidePanel(PanelType.VersionInfoPanel);
+        Harness.Wait(0.1f);
+        return MaininterfacePanel.Instance;
+    }
+
+    static int Num(PropType type)
+    {
+        return Harness.Player.GetPropNum(type);
+    }
+
+    static void Show(PanelType type)
+    {
+        UIManager.Instance.ShowPanel(type);
+    }
+
+    static void Close()
+    {
+        UIManager.Instance.HidePanel(Harness.Top);
+        Harness.Wait(0.1f);
+    }
+
+    /// <summary>Only here does billing answer paid: for this one pay.</summary>
+    static void PaidOnce(Action pay)
+    {
+        PayBuild.PayBuildPayManage.Instance.NextResult = "Success";
+        pay();
+        Harness.Wait(0.1f);
+    }
+
+    static object Saved(string section, string key)
+    {
+        var prefs = (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(EngineHost.PersistentDataPath, "prefs.json")));
+        var player = (Dictionary<string, object>)MiniJSON.Json.Deserialize((string)prefs["Player"]);
+        return ((Dictionary<string, object>)player[section])[key];
+    }
+
+    [Fact]
+    public void SwitchSceneClampsIndexShowsArrowsAndMovesTheBuildingPanel()
+    {
+        MaininterfacePanel main = ToMain();
+        Assert.False(main.goLeftBtn.activeSelf);
+        Assert.True(main.goRightBtn.activeSelf);
+        for (int i = 0; i < 3; i++)
+        {
+            main.RightSwitchSceneOnClick();
+        }
+        Assert.Equal(3, main.SelectSceneIndex);
+        Assert.Equal(3, BuildingDetailPanel.Instance.curSelectBuildingIndex);
+        Assert.Equal(3, BuildingUpgrade3DController.Instance.curSelectIndex);
+        Assert.True(main.goLeftBtn.activeSelf);
+        Assert.False(main.goRightBtn.activeSelf);
+        main.LeftSwitchSceneOnClick();
+        Assert.True(main.goLeftBtn.activeSelf && main.goRightBtn.activeSelf);
+        main.LeftSwitchSceneOnClick();
+        main.LeftSwitchSceneOnClick();
+        Assert.Equal(1, main.SelectSceneIndex);
+        Assert.Equal(1, BuildingDetailPanel.Instance.curSelectBuildingIndex);
+        Assert.False(main.goLeftBtn.activeSelf);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void WithOneBuildingNeitherArrowShows()
+    {
+        string root = Directory.CreateTempSubdirectory("runner-res").FullName;
+        foreach (string file in Directory.GetFiles(EngineHost.ResourcesRoot, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(root, Path.GetRelativePath(EngineHost.ResourcesRoot, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        string building = Path.Combine(root, "Public/Data/JSON/Building.json");
+        var rows = (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(building));
+        File.WriteAllText(building, MiniJSON.Json.Serialize(new Dictionary<string, object> { { "1", rows["1"] } }));
+        EngineHost.ResourcesRoot = root;
+        try
+        {
+            MaininterfacePanel main = ToMain();
+            Assert.Equal(1, main.SelectSceneIndex);
+            Assert.False(main.goLeftBtn.activeSelf);
+            Assert.False(main.goRightBtn.activeSelf);
+        }
+        finally
+        {
+            EngineHost.ResourcesRoot = null;
+        }
+    }
+
+    [Fact]
+    public void UnlockBuildingOffersKeysWhenShortElseUnlocksChargesAndSaves()
+    {
+        MaininterfacePanel main = ToMain();
+        main.RightSwitchSceneOnClick();
+        Assert.True(main.UnlockBuildObj.activeSelf);
+        Assert.Equal("60", main.unlockBuildingCostText.text);
+        main.UnlockBuildOnClick();
+        Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
+        Assert.Equal("325把钥匙", ShopSecondSurePanel.Instance.titleText.text);
+        Assert.False(Harness.Player.GetBuildingGroupUnlockState(2));
+        ShopSecondSurePanel.Instance.CloseOnClick();
+        Harness.Player.AddPropNum(PropType.Key, 80);
+        main.UnlockBuildOnClick();
+        Assert.Equal(PanelType.UnlockBuildingPanel, Harness.Top);
+        Assert.Equal("第二区", UnlockBuildingPanel.Instance.buildingTitleText.text);
+        Assert.Equal(40, Num(PropType.Key));
+        Assert.True(Harness.Player.GetBuildingGroupUnlockState(2));
+        Assert.Equal(40, Convert.ToInt32(Saved("prop", "2")));
+        Assert.Equal(true, Saved("buildingGroupUnlock", "2"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AdButtonFinishGrantsTheListedRewardAndFailGrantsNothing()
+    {
+        MaininterfacePanel main = ToMain();
+        Assert.True(main.AdvertiseBtn.activeSelf);
+        Assert.Equal("500", main.advertiseRewardText.text);
+        Assert.Equal("icon_energy", main.advertiseRewardImage.sprite.name);
+        Harness.Run("click MaininterfacePanel.AdvertiseBtnOnClick");
+        Assert.Contains(Harness.ActivityCalls(), c => c.Contains("ShowVideoAdadBtn"));
+        Harness.Run("send AdvertisementControl FailAdvertisement");
+        Assert.Equal(3000, Num(PropType.Energy));
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        Harness.Run("click MaininterfacePanel.AdvertiseBtnOnClick");
+        Harness.Run("send AdvertisementControl FinishAdvertisement");
+        Assert.Equal(3500, Num(PropType.Energy));
+        Assert.Equal(PanelType.AdvertisementRewardPanel, Harness.Top);
+        Assert.Equal("X500", AdvertisementRewardPanel.Instance.propCountText.text);
+        // The next ad waits out the interval; its label already shows the next reward.
+        Assert.False(main.AdvertiseBtn.activeSelf);
+        Assert.Equal("10", main.advertiseRewardText.text);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AdRulesKeepTheDailyMaximumAndTheInterval()
+    {
+        ToMain();
+        AdvertisementData ad = SingletonBase<AdvertisementData>.Instance;
+        Func<int, double, bool> allowed = (views, secondsAgo) =>
+        {
+            ad.SetProperty("adBtnConfig", "curTime", views);
+            ad.SetProperty("adBtnConfig", "lastDate", DateTime.Now.AddSeconds(-secondsAgo).ToString());
+            return AdvertisementControl.Instance.GetSwitch(AdvertisementData.SwitchType.adBtn);
+        };
+        Assert.False(allowed(0, 100));
+        Assert.True(allowed(0, 301));
+        Assert.True(allowed(5, 86400));
+        string config = File.ReadAllText(Path.Combine(EngineHost.ResourcesRoot, "Public/Data/JSON/AdvertisementConfig.json"));
+        ad.SetConfigJsonData(config.Replace("\"interval\": 300", "\"interval\": 0"));
+        Assert.True(allowed(4, 0));
+        Assert.False(allowed(5, 0));
+    }
+
+    [Fact]
+    public void AutoPopOffersShowOnePerFocusInOrder()
+    {
+        Harness.Start(Harness.PastTutorial + ",\"monthCard\":{\"state\":true,\"autoRenew\":true,\"buyMonth\":"
+            + DateTime.Now.Month + "},\"orderReissue\":{\"isHas\":true}");
+        List<PanelType> shown = new List<PanelType>();
+        for (int i = 0; i < 4; i++)
+        {
+            shown.Add(Harness.Top);
+            Close();
+        }
+        Assert.Equal(new[] { PanelType.VersionInfoPanel, PanelType.OrderReissueRewardPanel, PanelType.SignPanel,
+            PanelType.MonthCardGiftRewardPanel }, shown);
+    }
+
+    [Fact]
+    public void CheckpointGiftPopsOnceAtTheNextFocusAndNeverABoughtOne()
+    {
+        ToMain(",\"gift\":{\"newPlayerGift\":true}");
+        SingletonBase<GameData>.Instance.checkPointCount = 2;
+        AutoGiftCheck.Instance.CheckPointGift();
+        Show(PanelType.ShopPanel);
+        Close();
+        Assert.Equal(PanelType.LimitTimeGiftPanel, Harness.Top);
+        Close();
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+    }
+
+    [Fact]
+    public void ExchangeCodeRejectionsShowTheHint()
+    {
+        ToMain(",\"exchangeCode\":{\"list\":\"1b2c3d4e5f6g7h\"}");
+        Harness.Run("click MaininterfacePanel.goSettingBtn");
+        SettingPanel setting = (SettingPanel)UIManager.Instance.m_PanelDict[PanelType.SettingPanel];
+        foreach (string code in new[] { "abc", "1b2c3d4e5f6g7!", "1B-ZZZZ ZZZZ-ZZZZ", "3kq7m2x9p4w8r1" })
+        {
+            Harness.Run("type SettingPanel.exchangeInputField " + code);
+            Harness.Run("click SettingPanel.ExchangeOnClick");
+            Assert.True(setting.HintText.gameObject.activeSelf);
+            Assert.Equal("兑换码无效或已被使用", setting.HintText.text);
+            Harness.Wait(1f);
+            Assert.False(setting.HintText.gameObject.activeSelf);
+        }
+        Assert.Equal(PanelType.SettingPanel, Harness.Top);
+        Assert.Equal(new[] { "1b2c3d4e5f6g7h" }, Harness.Player.GetExchangeCode());
+    }
+
+    [Fact]
+    public void ExchangeCodeToolRejectsBadCodesAndSeesATakenType()
+    {
+        ToMain(",\"exchangeCode\":{\"list\":\"1B2C3D4E5F6G7H\"}");
+        foreach (string code in new[] { null, "", "1b2c3d4e5f6g7", "1b2c3d4e5f6g7h8", "1B2C3D4E5F6G7H", "1b2c3d4e5f6g7-",
+            "00zzzzzzzzzzzz", "1b2c3d4e5f6g7h", "3kq7m2x9p4w8r1" })
+        {
+            Assert.False(ExchangeCodeTool.CheckExchangeCode(code));
+        }
+        Assert.True(ExchangeCodeTool.CheckPlayerHasGetOneTypeCode("1bzzzzzzzzzzzz"));
+        Assert.False(ExchangeCodeTool.CheckPlayerHasGetOneTypeCode("1czzzzzzzzzzzz"));
+    }
+
+    [Fact]
+    public void ShopListsNineRowsAndOnlyAPaidRowAddsProps()
+    {
+        ToMain();
+        Show(PanelType.ShopPanel);
+        ShopItem[] items = ShopPanel.Instance.shopItemList.GetComponentsInChildren<ShopItem>(true);
+        Assert.Equal(new[] { "18把钥匙", "125把钥匙", "325把钥匙", "700把钥匙", "80个能量水晶", "160个能量水晶",
+            "240个能量水晶", "升级礼包", "新手礼包" }, items.Select(i => i.titleText.text));
+        Assert.Equal(new[] { "2元", "10元", "20元", "30元", "8元", "15元", "20元", "29元", "0.1元" },
+            items.Select(i => i.costText.text));
+        Assert.Equal("shop_crystal_1", items[4].propIconImage.sprite.name);
+        items[0].OnClick();
+        Harness.Wait(0.1f);
+        Assert.Equal(20, Num(PropType.Key));
+        PaidOnce(items[0].OnClick);
+        PaidOnce(items[4].OnClick);
+        Assert.Equal(38, Num(PropType.Key));
+        Assert.Equal(90, Num(PropType.Crystal));
+        items[7].OnClick();
+        Assert.Equal(PanelType.UpgradeGiftPanel, Harness.Top);
+        Close();
+        items[8].OnClick();
+        Assert.Equal(PanelType.NewPlayerGiftPanel, Harness.Top);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void NewPlayerGiftPaidGivesPropsSavesAndHidesTheShopRow()
+    {
+        ToMain();
+        Show(PanelType.ShopPanel);
+        ShopPanel.Instance.newPlayerGiftItem.GetComponent<ShopItem>().OnClick();
+        NewPlayerGiftPanel.Instance.SureOnClick();
+        Harness.Wait(0.1f);
+        Assert.Equal(3000, Num(PropType.Energy));
+        Assert.False(Harness.Player.GetNewPlayerGiftState());
+        PaidOnce(NewPlayerGiftPanel.Instance.SureOnClick);
+        Assert.Equal(new[] { 5000, 56, 3 }, new[] { Num(PropType.Energy), Num(PropType.Key), Num(PropType.Magnet) });
+        Assert.Equal(true, Saved("gift", "newPlayerGift"));
+        Assert.False(ShopPanel.Instance.newPlayerGiftItem.activeSelf);
+        Assert.Equal(PanelType.ShopPanel, Harness.Top);
+    }
+
+    [Fact]
+    public void MonthCardPaidTurnsTheCardOnAndInfoShowsThePrice()
+    {
+        MaininterfacePanel main = ToMain();
+        Harness.Run("click MaininterfacePanel.MonthCardGiftOnClick");
+        MonthCardGiftPanel card = Harness.Panel<MonthCardGiftPanel>(PanelType.MonthCardGiftPanel);
+        card.InfoOnClick();
+        Assert.Equal(PanelType.MonthCardInfoPanel, Harness.Top);
+        Assert.Contains("30元", Harness.Panel<MonthCardInfoPanel>(PanelType.MonthCardInfoPanel).descTitileText.text);
+        Close();
+        card.SureOnClick();
+        Harness.Wait(0.1f);
+        Assert.False(Harness.Player.GetMonthCardGiftState());
+        PaidOnce(card.SureOnClick);
+        Assert.True(Harness.Player.GetMonthCardGiftState());
+        Assert.True(Harness.Player.GetMonthCardGiftRewardsState());
+        Assert.Equal(new[] { 4000, 50 }, new[] { Num(PropType.Energy), Num(PropType.Key) });
+        Assert.True(main.goMonthCardGiftBtn.transform.Find("AfterGetBtn").gameObject.activeSelf);
+        Assert.False(main.goMonthCardGiftBtn.transform.Find("BeforeGetBtn").gameObject.activeSelf);
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+    }
+
+    [Fact]
+    public void MonthCardRewardGivesTheCardContentAndSavesItTakenToday()
+    {
+        ToMain(",\"monthCard\":{\"state\":true,\"autoRenew\":true,\"buyMonth\":" + DateTime.Now.Month + "}");
+        Assert.Equal(PanelType.MonthCardGiftRewardPanel, Harness.Top);
+        MonthCardGiftRewardPanel reward = Harness.Panel<MonthCardGiftRewardPanel>(PanelType.MonthCardGiftRewardPanel);
+        Assert.Equal(new[] { "X30", "X1000" }, reward.propCountText.Select(t => t.text));
+        reward.GetOnClick();
+        Assert.Equal(new[] { 4000, 50 }, new[] { Num(PropType.Energy), Num(PropType.Key) });
+        Assert.Equal(true, Saved("monthCard", "rewardsState"));
+        Assert.Equal(DateTime.Now.Day, Convert.ToInt32(Saved("monthCard", "rewardsDay")));
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+    }
+
+    [Fact]
+    public void OrderReissuePopsOnlyWhenReportedAndGrantsOnce()
+    {
+        ToMain();
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        ToMain(",\"orderReissue\":{\"isHas\":true,\"payIndex\":2}");
+        Assert.Equal(PanelType.OrderReissueRewardPanel, Harness.Top);
+        Assert.Equal("X18", OrderReissueRewardPanel.Instance.propCountText.text);
+        OrderReissueRewardPanel.Instance.SureOnClick();
+        Assert.Equal(38, Num(PropType.Key));
+        Assert.Equal(true, Saved("orderReissue", "isGetReward"));
+        Show(PanelType.ShopPanel);
+        Close();
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        Assert.Equal(38, Num(PropType.Key));
+    }
+
+    [Fact]
+    public void QuitPromptCancelsOnButtonOrBackAndQuitsOnSure()
+    {
+        ToMain();
+        Show(PanelType.QuitGamePanel);
+        Harness.Run("click QuitGamePanel.CancleOnClick");
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        Show(PanelType.QuitGamePanel);
+        Harness.Run("key Escape");
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        Assert.False(EngineHost.QuitRequested);
+        Show(PanelType.QuitGamePanel);
+        Harness.Run("click QuitGamePanel.SureOnClick");
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void PropNotEnoughBuysEnergyWithKeysOrSendsToShopOrTreasure()
+    {
+        ToMain();
+        PropNotEnoughPanel panel = PropNotEnoughPanel.Instance;
+        bool bought = false;
+        panel.InitData(100, PropType.Energy, () => bought = true);
+        Show(PanelType.PropNotEnoughPanel);
+        Assert.True(panel.exchangeBtn.activeSelf);
+        Assert.False(panel.openTreasureBtn.activeSelf);
+        panel.ExchangeOnClick();
+        Assert.True(bought);
+        Assert.Equal(new[] { 3100, 18 }, new[] { Num(PropType.Energy), Num(PropType.Key) });
+        panel.InitData(2000, PropType.Energy);
+        Show(PanelType.PropNotEnoughPanel);
+        panel.ExchangeOnClick();
+        Assert.Equal(PanelType.ShopPanel, Harness.Top);
+        Assert.Equal(18, Num(PropType.Key));
+        Close();
+        panel.InitData(5, PropType.Crystal);
+        Show(PanelType.PropNotEnoughPanel);
+        Assert.False(panel.exchangeBtn.activeSelf);
+        panel.OpenTreasureOnClick();
+        Assert.True(TreasurePanel.Instance.gameObject.activeSelf);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void KeysForEnergyFollowThePanelsRate()
+    {
+        ToMain();
+        PropNotEnoughPanel panel = PropNotEnoughPanel.Instance;
+        int[,] rates = { { 1, 1 }, { 40, 1 }, { 41, 1 }, { 100, 2 }, { 499, 12 }, { 500, 11 }, { 2000, 46 } };
+        for (int i = 0; i < rates.GetLength(0); i++)
+        {
+            panel.InitData(rates[i, 0], PropType.Energy);
+            Assert.Equal(rates[i, 1].ToString(), panel.keyCountText.text);
+        }
+        Assert.Equal("能量石不够", panel.titleText.text);
+        panel.InitData(3, PropType.Shield);
+        Assert.Equal("升级道具不足", panel.titleText.text);
+    }
+
+    [Fact]
+    public void TreasureBuysAChestForEnergyStartsItsUnlockAndOpensItForKeys()
+    {
+        ToMain(",\"treasure\":{\"normalCount\":0,\"normalState\":\"Buy\"},\"prop\":{\"2\":40}");
+        Show(PanelType.TreasurePanel);
+        TreasurePanel treasure = TreasurePanel.Instance;
+        treasure.NormalTreasureBtn();
+        Assert.Equal(1000, Num(PropType.Energy));
+        Assert.Equal(NormalTreasureState.Open, Harness.Player.GetNormalTreasureState());
+        Assert.True(treasure.normalTreasureIconList[0].activeSelf);
+        treasure.NormalTreasureBtn();
+        Harness.Wait(1f);
+        Assert.StartsWith("02:59:5", treasure.normalTreasureRemainingTimeText.text);
+        Assert.True(treasure.normalBuyOpenObj.activeSelf);
+        treasure.NormalTreasureBtn();
+        Assert.Equal(PanelType.TreasureWinningPanel, Harness.Top);
+        Assert.Equal(new[] { 4, 1600, 10, 5 }, new[] { Num(PropType.Key), Num(PropType.Energy), Num(PropType.Magnet), Num(PropType.Shield) });
+        Assert.Equal(NormalTreasureState.Buy, Harness.Player.GetNormalTreasureState());
+        Assert.Equal(0, Harness.Player.GetNormalTreasureCount());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void TreasureTimersFollowTheSavedStampsAndTheClock()
+    {
+        Func<double, string> ago = s => DateTime.Now.AddSeconds(-s).ToString();
+        ToMain(",\"prop\":{\"2\":40},\"treasure\":{\"normalCount\":6,\"normalState\":\"RemianingTimeBuy\",\"preOpenNormalTime\":\""
+            + ago(3 * 3600 - 2) + "\",\"freeState\":\"RemianingTime\",\"preOpenFreeTime\":\"" + ago(6 * 3600 + 1) + "\"}");
+        Show(PanelType.TreasurePanel);
+        TreasurePanel treasure = TreasurePanel.Instance;
+        Assert.True(treasure.normalTreasureIconList.All(icon => icon.activeSelf));
+        Assert.True(treasure.goFreeTreasureBtn.activeSelf);
+        Harness.Wait(3f);
+        Assert.True(treasure.normalGetObj.activeSelf);
+        treasure.NormalTreasureBtn();
+        Assert.Equal(40, Num(PropType.Key));
+        Assert.Equal(NormalTreasureState.Open, Harness.Player.GetNormalTreasureState());
+        Close();
+        treasure.FreeTreasureBtn();
+        Assert.Equal(3900, Num(PropType.Energy));
+        Harness.Wait(1f);
+        Assert.StartsWith("05:59:5", treasure.freeTreasureRemainingTimeText.text);
+        Close();
+        Close();
+        Harness.Player.SetPreOpneNormalTreasureTime(ago(-3600));
+        Harness.Player.SetNormalTreasureState(NormalTreasureState.RemianingTimeBuy);
+        Show(PanelType.TreasurePanel);
+        Assert.InRange((DateTime.Now - DateTime.Parse(Harness.Player.GetPreOpneNormalTreasureTime())).TotalSeconds, 0, 5);
+        treasure.JewelTreasureCostBtn();
+        Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
+        Assert.Equal(40, Num(PropType.Key));
+    }
+
+    [Fact]
+    public void ModelCameraSwitchesOnAndOff()
+    {
+        Harness.Reset();
+        UIModelCameraController controller = new GameObject("UIModelCamera").AddComponent<UIModelCameraController>();
+        controller.uiModelCamera = controller.gameObject.AddComponent<Camera>();
+        UIModelCameraController.Instance.SetCameraState(false);
+        Assert.False(controller.uiModelCamera.enabled);
+        UIModelCameraController.Instance.SetCameraState(true);
+        Assert.True(controller.uiModelCamera.enabled);
+    }
+}

@@ -96,27 +96,6 @@ public class PropLevelItem : MonoBehaviour
         advertiseBtn.SetActive(isShow);
     }
 
-    /// <summary>
-    /// 广告升级按钮
-    /// </summary>
-    public void AdvertiseOnClick()
-    {
-        AdvertisementControl.Instance.ShowAdvertisement(AdvertisementData.SwitchType.role, AdvertiseFinish);
-        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.AD_Player_Upgrade, "state", "Click", "Level", SingletonBase<PlayerData>.Instance.GetScoreMultiple().ToString());
-    }
-
-    /// <summary>
-    /// 广告看完免费升一级；没看完什么也不给
-    /// </summary>
-    private void AdvertiseFinish(bool isSuccess)
-    {
-        if (!isSuccess || !IsCanUpgrade())
-        {
-            return;
-        }
-        SuccessUpgrade();
-    }
-
     private int GetCurLevel()
     {
         return SingletonBase<PlayerData>.Instance.GetCharacterPopLevel(SingletonBase<PlayerData>.Instance.GetSelectedModel(), upgradeId - 1);

@@ -32,6 +32,27 @@ public class BottomParts : PanelBase
     }
 
     /// <summary>
+    /// 开始游戏按钮点击事件：与引导的开始按钮一样开始一局
+    /// </summary>
+    public void StartGameOnClick()
+    {
+        UIGuide.Instance.StartGameOnClick();
+    }
+
+    /// <summary>
+    /// 建筑按钮点击事件：离开主界面进入建筑详情界面（关闭时回到主界面）
+    /// </summary>
+    public void BuildingOnClick()
+    {
+        AudioManager.Instance.PlaySound(SoundName.ButtonClick);
+        UIManager.Instance.HidePanel(PanelType.MaininterfacePanel);
+        MainBgController.Instance.ShowInMainPanel();
+        PlayerCamera.Instance.SetCameraType(PlayerCamera.CameraType.SceneShow);
+        UIManager.Instance.ShowPanel(PanelType.BuildingDetailPanel);
+        CharacterShowManager.Instance.ShowCurRoleJumpIn();
+    }
+
+    /// <summary>
     /// 宝箱按钮点击事件：离开主界面进入宝箱界面（宝箱界面关闭时栈空则回到主界面）
     /// </summary>
     public void TreasureOnClick()

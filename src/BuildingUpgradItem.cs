@@ -56,6 +56,29 @@ public class BuildingUpgradItem : MonoBehaviour
     }
 
     /// <summary>
+    /// 升级按钮：没到最高级时，道具够则扣除并升级，不够则打开道具不足界面（差多少补多少）
+    /// </summary>
+    public void OnClick()
+    {
+        AudioManager.Instance.PlaySound(SoundName.ButtonClick);
+        if (GetLevel() >= maxLevel)
+        {
+            return;
+        }
+        PropType costType = SingletonBase<PropTypeData>.Instance.GetPropType(costTypeId);
+        int needCount = GetNeedCount();
+        int haveCount = SingletonBase<PlayerData>.Instance.GetPropNum(costType);
+        if (haveCount < needCount)
+        {
+            PropNotEnoughPanel.Instance.InitData(needCount - haveCount, costType);
+            UIManager.Instance.ShowPanel(PanelType.PropNotEnoughPanel);
+            return;
+        }
+        SingletonBase<PlayerData>.Instance.ReducePropNum(costType, needCount);
+        SuccessUpgrade();
+    }
+
+    /// <summary>
     /// 升级成功：等级加一，分数倍数加一，存档（花费由调用方负责，引导里的升级不花费）
     /// </summary>
     public void SuccessUpgrade()

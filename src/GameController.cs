@@ -98,7 +98,7 @@ public class GameController : MonoSingletonBase<GameController>
     }
 
     /// <summary>
-    /// 结束本局：时钟停下，玩家不再接受操作。The callers (PausePanel, ResurreecPanel) hide the
+    /// 结束本局：时钟停下，玩家不再接受操作，本局收集的能量加给玩家并存档。The callers (PausePanel, ResurreecPanel) hide the
     /// game panels and show GameEndingScorePanel themselves.
     /// </summary>
     public void GameEnd()
@@ -111,6 +111,8 @@ public class GameController : MonoSingletonBase<GameController>
         isRunning = false;
         SingletonBase<GameData>.Instance.IsPause = true;
         PlayerController.Instance.GameEnd();
+        SingletonBase<PlayerData>.Instance.AddPropNum(PropType.Energy, SingletonBase<GameData>.Instance.EnergyCount);
+        SingletonBase<PlayerData>.Instance.SaveData();
         SendGameStateChange(true, true);
     }
 

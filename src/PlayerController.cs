@@ -68,6 +68,23 @@ public class PlayerController : MonoSingletonBase<PlayerController>
         }
     }
 
+    /// <summary>
+    /// 物理引擎报告的碰撞：碰到道具则吃掉它，撞到障碍物正面则死亡，停下等待复活。
+    /// </summary>
+    public void OnTriggerEnter(Collider other)
+    {
+        switch (other.GetComponent<ItemColliderType>().colType)
+        {
+            case ItemColliderType.ColType.Prop:
+                other.GetComponentInParent<PropBase>().GetItem();
+                break;
+            case ItemColliderType.ColType.Front:
+                playerMoveController.isDelayDead = true;
+                UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
+                break;
+        }
+    }
+
     void OnUpdate(float deltaTime)
     {
         playerLaneController.OnUpdate(deltaTime);

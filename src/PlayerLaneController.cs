@@ -30,22 +30,6 @@ public class PlayerLaneController : MonoBehaviour
         lanePosArray = new float[] { -laneWidth, 0, laneWidth };
     }
 
-    public LaneType CurLane
-    {
-        get
-        {
-            switch (curLaneIndex)
-            {
-                case 0:
-                    return LaneType.Left;
-                case 2:
-                    return LaneType.Right;
-                default:
-                    return LaneType.Center;
-            }
-        }
-    }
-
     public void ResetLane()
     {
         curLaneIndex = 1;

@@ -22,14 +22,6 @@ public class PlayerMoveController : MonoBehaviour
     private float verticalSpeed;
     private float rollTimer;
 
-    public int SpeedLevel
-    {
-        get
-        {
-            return speedLevel;
-        }
-    }
-
     /// <summary>
     /// 当前前进速度
     /// </summary>

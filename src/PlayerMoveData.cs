@@ -24,14 +24,6 @@ public class PlayerMoveData : SingletonBase<PlayerMoveData>
 
     private int speedLevel;
 
-    public int SpeedLevel
-    {
-        get
-        {
-            return speedLevel;
-        }
-    }
-
     /// <summary>
     /// 一局开始时速度等级归零
     /// </summary>

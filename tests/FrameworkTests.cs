@@ -10,7 +10,7 @@ using Xunit;
 using Ad = AdvertisementData.SwitchType;
 
 /// <summary>
-/// Jobs 1, 2, 7, 8, 23, 24: the start, the back key, the main buttons, settings, the guide, ad rules.
+/// Jobs 1, 2 (main; the run's back key is in RunTests), 7, 8, 23, 24: the start, the back key, the main buttons, settings, the guide, ad rules.
 /// </summary>
 public class FrameworkTests
 {
@@ -46,7 +46,8 @@ public class FrameworkTests
         Assert.True(SingletonBase<GameData>.Instance.IsPause);
         Harness.Run("drag -100 0");
         Assert.False(SingletonBase<GameData>.Instance.IsPause);
-        Assert.Equal(LaneType.Left, PlayerController.Instance.playerLaneController.CurLane);
+        Harness.Wait(0.3f);
+        Assert.Equal(-2, PlayerController.Instance.selfTran.position.x);
         Assert.False(UIGuide.Instance.gameObject.activeSelf);
 
         UIGuide.Instance.Show(GuideStep.GameStartOperation);
@@ -54,27 +55,6 @@ public class FrameworkTests
         Assert.False(UIGuide.Instance.gameObject.activeSelf);
         Assert.True(PlayerController.Instance.playerInputController.isCanTouch);
         Assert.Contains("\"firstStarGame\":true", PlayerPrefs.GetString("Player"));
-        Assert.Empty(Harness.Errors);
-    }
-
-    [Fact]
-    public void BackKeyPausesTheRunAndLeavesTheEndingForMain()
-    {
-        Harness.Start();
-        Harness.Run("click UIGuide.StartGameOnClick");
-        Harness.Run("key Escape");
-        Assert.Equal(PanelType.PausePanel, Harness.Top);
-        Assert.True(SingletonBase<GameData>.Instance.IsPause);
-        Harness.Run("key Escape");
-        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
-        Assert.False(SingletonBase<GameData>.Instance.IsPause);
-
-        Harness.Run("key Escape");
-        Harness.Run("click PausePanel.goSureBtn");
-        Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
-        Harness.Run("key Escape");
-        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
-        Assert.False(Harness.Panel<PanelBase>(PanelType.GameEndingScorePanel).gameObject.activeSelf);
         Assert.Empty(Harness.Errors);
     }
 

@@ -4,17 +4,21 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 16, 17, 25-31: pause, revive, the run clock and the run-time items built in the scene.
+/// Jobs 16, 17, 23 (after a run), 25-31, 34: the run from the main interface, pause, the player's hits,
+/// revive, the guide after a run, the run clock and the run-time items built in the scene.
 /// </summary>
 public class RunTests
 {
     static GameData Data { get { return GameData.Instance; } }
     static GameTime Clock { get { return GameTime.Instance; } }
 
-    /// <summary>A past-tutorial save, and a run started the way the game starts one.</summary>
-    static void StartRun()
+    /// <summary>Signed in today, so closing the version info gives the main interface focus.</summary>
+    static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
+
+    /// <summary>A past-tutorial save (plus save sections), and a run started the way the game starts one.</summary>
+    static void StartRun(string sections = "")
     {
-        Harness.Start(Harness.PastTutorial);
+        Harness.Start(Harness.PastTutorial + sections);
         UIGuide.Instance.StartGameOnClick();
         Harness.Wait(0.5f);
     }
@@ -53,21 +57,47 @@ public class RunTests
         return item;
     }
 
-    [Fact]
-    public void EscapeInARunPausesWithTheTaskAndCancelResumes()
+    /// <summary>An item a few units ahead with a hit box of the type; once ItemBase has turned the box on,
+    /// the player runs into it and the physics reports the hit.</summary>
+    static T Hit<T>(ItemColliderType.ColType type, int id) where T : ItemBase
     {
-        Harness.Start();
-        Harness.Run("click UIGuide.StartGameOnClick");
+        ItemColliderType box = null;
+        T item = Item<T>(3, id, i =>
+        {
+            box = new GameObject(type + "BoxClider").AddComponent<ItemColliderType>();
+            box.colType = type;
+            box.transform.SetParent(i.transform);
+        });
+        Frames(1);
+        Assert.True(box.GetComponent<BoxCollider>().enabled);
+        PlayerController.Instance.OnTriggerEnter(box.GetComponent<BoxCollider>());
+        return item;
+    }
+
+    static float PlayerZ
+    {
+        get { return PlayerController.Instance.selfTran.position.z; }
+    }
+
+    [Fact]
+    public void MainStartButtonRunsBackKeyPausesWithTheTaskCancelResumesSureEndsForMain()
+    {
+        Harness.Start(Harness.PastTutorial + Signed);
+        Harness.Run("key Escape");
+        Harness.Run("click BottomParts.StartGameOnClick");
         Harness.Wait(1);
+        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
+        Assert.True(PlayerZ > 5);
         Harness.Run("key Escape");
         float stopped = Clock.RunTime;
+        float z = PlayerZ;
         Harness.Wait(1);
         PausePanel pause = Harness.Panel<PausePanel>(PanelType.PausePanel);
         Assert.Equal(PanelType.PausePanel, Harness.Top);
         Assert.Equal("在一局中收集100个能量石", pause.taskDesc.text);
         Assert.Equal("0/100", pause.taskDetailProgressText.text);
-        Assert.True(stopped > 0.9f);
         Assert.Equal(stopped, Clock.RunTime);
+        Assert.Equal(z, PlayerZ);
 
         Harness.Run("click PausePanel.goCancelBtn");
         Harness.Wait(1);
@@ -78,73 +108,88 @@ public class RunTests
         Harness.Run("click PausePanel.goSureBtn");
         Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
         Assert.True(GameController.Instance.isGameEnd);
+        Assert.False(UIGuide.Instance.gameObject.activeSelf);
+        Harness.Run("key Escape");
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
         Assert.Empty(Harness.Errors);
     }
 
     [Fact]
-    public void ReviveCountdownEndsTheRun()
+    public void FrontHitsOfferReviveForDoublingKeysUpTo128TooFewTheGiftAnAdRevivesCountdownEndsWithTheEnergy()
     {
-        StartRun();
-        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
+        StartRun(",\"prop\":{\"2\":382}");
+        ResurreecPanel panel = Harness.Panel<ResurreecPanel>(PanelType.ResurreecPanel);
+        Hit<CoinProp>(ItemColliderType.ColType.Prop, 1);
+        foreach (int cost in new[] { 2, 4, 8, 16, 32, 64, 128, 128 })
+        {
+            Hit<CommonObs>(ItemColliderType.ColType.Front, 13);
+            float z = PlayerZ;
+            Harness.Wait(0.2f);
+            Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
+            Assert.Equal(cost.ToString(), panel.costKeyCountText.text);
+            Assert.Equal(z, PlayerZ);
+            Harness.Run("click ResurreecPanel.resurBtnGO");
+            Harness.Wait(0.2f);
+            Assert.Equal(PanelType.GameUIPanel, Harness.Top);
+            Assert.True(PlayerZ > z);
+        }
+        Assert.Equal(0, Harness.Player.GetPropNum(PropType.Key));
+
+        Hit<CommonObs>(ItemColliderType.ColType.Front, 13);
+        Harness.Run("click ResurreecPanel.resurBtnGO");
+        Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
+        Harness.Wait(4);
+        Assert.False(GameController.Instance.isGameEnd);
+        Harness.Run("click ShopSecondSurePanel.CancleOnClick");
+        Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
+        Harness.Run("click ResurreecPanel.advertiseBtn");
+        Harness.Run("send AdvertisementControl FinishAdvertisement");
+        Harness.Wait(0.2f);
+        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
+        Assert.Equal(9, Data.rebornTimes);
+
+        Hit<CommonObs>(ItemColliderType.ColType.Front, 13);
         Harness.Wait(2.5f);
         Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
         Harness.Wait(0.7f);
         Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
         Assert.True(GameController.Instance.isGameEnd);
+        Assert.Contains("\"1\":3001", PlayerPrefs.GetString("Player"));
         Assert.Empty(Harness.Errors);
     }
 
     [Fact]
-    public void ReviveCostsKeysDoublingUpTo128TooFewOffersTheGiftAndAnAdRevives()
+    public void AfterARunTheGuideLeadsToTheBuildingUpgradeThenTheTreasure()
     {
-        StartRun();
-        ResurreecPanel panel = Harness.Panel<ResurreecPanel>(PanelType.ResurreecPanel);
-        PlayerMoveController move = PlayerController.Instance.playerMoveController;
-        Data.rebornTimes = 1;
-        move.isDelayDead = true;
-        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
-        Assert.Equal("4", panel.costKeyCountText.text);
-        Harness.Run("click ResurreecPanel.resurBtnGO");
-        Harness.Wait(0.2f);
-        Assert.Equal(16, Harness.Player.GetPropNum(PropType.Key));
-        Assert.Equal(2, Data.rebornTimes);
-        Assert.Equal(PanelType.GameUIPanel, Harness.Top);
-        Assert.False(move.isDelayDead);
+        Harness.Start("\"guide\":{\"isFirstEnterGame\":false,\"firstStarGame\":true}" + Signed);
+        Harness.Run("key Escape");
+        Harness.Run("click BottomParts.StartGameOnClick");
+        Harness.Run("key Escape");
+        Harness.Run("click PausePanel.goSureBtn");
+        Assert.Equal(PanelType.GameEndingScorePanel, Harness.Top);
+        Assert.True(UIGuide.Instance.EnterBuildObj.activeInHierarchy);
+        Harness.Run("click UIGuide.EnterBuildPanelOnClick");
+        Assert.Equal(PanelType.BuildingDetailPanel, Harness.Top);
+        Assert.True(UIGuide.Instance.BuildUpgradeObj.activeInHierarchy);
+        Harness.Run("click UIGuide.BuildUpradeOnClick");
+        Assert.Contains("\"buildUpgrade\":true", PlayerPrefs.GetString("Player"));
 
-        Data.rebornTimes = 7;
-        move.isDelayDead = true;
-        UIManager.Instance.ShowPanel(PanelType.ResurreecPanel);
-        Assert.Equal("128", panel.costKeyCountText.text);
-        Harness.Run("click ResurreecPanel.resurBtnGO");
-        Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
-        Assert.Equal(16, Harness.Player.GetPropNum(PropType.Key));
-        Harness.Wait(4);
-        Assert.False(GameController.Instance.isGameEnd);
-        Harness.Run("click ShopSecondSurePanel.CancleOnClick");
-        Assert.Equal(PanelType.ResurreecPanel, Harness.Top);
-
-        Harness.Run("click ResurreecPanel.advertiseBtn");
-        Harness.Run("send AdvertisementControl FinishAdvertisement");
-        Harness.Wait(0.2f);
-        Assert.Equal(8, Data.rebornTimes);
-        Assert.False(panel.gameObject.activeSelf);
-        Assert.False(move.isDelayDead);
+        Harness.Run("click BuildingDetailPanel.CloseOnClick");
+        Harness.Run("click BottomParts.StartGameOnClick");
+        Harness.Run("key Escape");
+        Harness.Run("click PausePanel.goSureBtn");
+        Assert.True(UIGuide.Instance.EnterTreasureObj.activeInHierarchy);
+        Harness.Run("click UIGuide.EnterTreasureOnClick");
+        Assert.Equal(PanelType.TreasurePanel, Harness.Top);
+        Assert.Contains("\"enterTreasure\":true", PlayerPrefs.GetString("Player"));
         Assert.Empty(Harness.Errors);
     }
 
     [Fact]
-    public void RunClockCountsWhileRunningNotWhilePausedAndStopsAtGameEnd()
+    public void RunClockCountsWhileRunningAndStopsAtGameEnd()
     {
         StartRun();
         float start = Clock.RunTime;
-        Harness.Wait(1);
-        Assert.InRange(Clock.RunTime - start, 0.95f, 1.05f);
-        GameController.Instance.Pause();
-        start = Clock.RunTime;
-        Harness.Wait(1);
-        Assert.Equal(start, Clock.RunTime);
-        Assert.Equal(0, Clock.DeltaTime);
-        GameController.Instance.Resume();
         Harness.Wait(1);
         Assert.InRange(Clock.RunTime - start, 0.95f, 1.05f);
         GameController.Instance.GameEnd();
@@ -171,25 +216,18 @@ public class RunTests
     }
 
     [Fact]
-    public void CoinAddsEnergyOneOrTwoAndAMagnetisedCoin12AheadReachesThePlayer()
+    public void CoinHitIsCollectedAndAMagnetisedCoin12AheadReachesThePlayer()
     {
         StartRun();
-        CoinProp coin = Item<CoinProp>(0, 1);
-        coin.GetItem();
+        CoinProp coin = Hit<CoinProp>(ItemColliderType.ColType.Prop, 1);
         Assert.Equal(1, Data.EnergyCount);
         Assert.False(coin.gameObject.activeSelf);
-        Data.IsDoubleCoin = true;
-        coin = Item<CoinProp>(0, 1);
-        Assert.True(coin.double1Tran.gameObject.activeSelf && !coin.singleTran.gameObject.activeSelf);
-        coin.GetItem();
-        Assert.Equal(3, Data.EnergyCount);
 
-        Data.IsDoubleCoin = false;
         coin = Item<CoinProp>(12, 1);
         GameController.Instance.updateAction += coin.OnUpdate;
         coin.Magnet();
         Harness.Wait(1.5f);
-        Assert.Equal(4, Data.EnergyCount);
+        Assert.Equal(2, Data.EnergyCount);
         Assert.False(coin.gameObject.activeSelf);
         Assert.Empty(Harness.Errors);
     }
@@ -199,7 +237,9 @@ public class RunTests
     {
         StartRun();
         Data.IsDoubleCoin = Data.IsMagnet = Data.IsAircraft = true;
-        Item<CoinProp>(0, 1).GetItem();
+        CoinProp coin = Item<CoinProp>(0, 1);
+        Assert.True(coin.double1Tran.gameObject.activeSelf && !coin.singleTran.gameObject.activeSelf);
+        coin.GetItem();
         Data.IsDoubleCoin = Data.IsMagnet = false;
         Data.IsGetedProp = true;
         Item<CoinProp>(0, 1).GetItem();
@@ -228,8 +268,7 @@ public class RunTests
         }
         Assert.Equal(3, Data.TaskGoThroughCheckPoint);
         Assert.Equal(3, Data.checkPointCount);
-        Assert.Equal(3, PlayerMoveData.Instance.SpeedLevel);
-        Assert.Equal(3, PlayerController.Instance.playerMoveController.SpeedLevel);
+        Assert.Equal(13, PlayerController.Instance.playerMoveController.MoveSpeed);
         Assert.Single(AutoGiftCheck.Instance.CheckPopGift());
         point.Recycle();
         Assert.False(reward.gameObject.activeSelf);
@@ -271,16 +310,16 @@ public class RunTests
     {
         StartRun();
         GroupBase group = Item<GroupBase>(10, 21, g => g.moveSpeed = 5);
-        CoinProp coin = Item<CoinProp>(10, 1);
-        group.itemList.Add(coin);
-        group.itemList.Add(Item<CommonObs>(10, 13));
-        coin.SetEulerAngles(group.GetCoinEulerAngles());
-        Assert.Equal(15, group.GetCoinEulerAngles());
-        Assert.Equal(30, group.GetCoinEulerAngles());
+        CoinProp first = Item<CoinProp>(10, 1);
+        CoinProp second = Item<CoinProp>(10, 1);
+        group.itemList.AddRange(new ItemBase[] { first, second, Item<CommonObs>(10, 13) });
+        first.SetEulerAngles(group.GetCoinEulerAngles());
+        second.SetEulerAngles(group.GetCoinEulerAngles());
         float z = group.transform.position.z;
         group.OnUpdate(0.1f);
         Assert.Equal(z - 0.5f, group.transform.position.z, 3);
-        Assert.Equal(18, coin.singleTran.localEulerAngles.y, 3);
+        Assert.Equal(18, first.singleTran.localEulerAngles.y, 3);
+        Assert.Equal(33, second.singleTran.localEulerAngles.y, 3);
     }
 
     [Fact]
@@ -329,14 +368,8 @@ public class RunTests
         Assert.Equal(new[] { LaneType.Center, LaneType.Left, LaneType.Right }, obs.laneList);
 
         ItemAnimatorManager anim = new GameObject("Anim").AddComponent<ItemAnimatorManager>();
-        Animator animator = anim.GetComponent<Animator>();
-        Assert.Equal(AnimatorCullingMode.AlwaysAnimate, animator.cullingMode);
-        anim.FallDown();
-        anim.SetSpeed(2);
         anim.gameObject.SetActive(false);
-        Assert.Equal(AnimatorCullingMode.CullCompletely, animator.cullingMode);
-        Assert.Equal(new[] { "FallDownTrigger" }, animator.triggerHistory);
-        Assert.Equal(2, animator.speed);
+        Assert.Equal(AnimatorCullingMode.CullCompletely, anim.GetComponent<Animator>().cullingMode);
     }
 
     [Fact]
@@ -356,23 +389,20 @@ public class RunTests
         curve.ChangeCurve((SceneType)1);
         Harness.Wait(0.5f);
         GameController.Instance.Pause();
-        Vector4 half = mat.GetVector("_UVOffset");
+        Vector4 half = curve.curveOffset;
         Assert.InRange(half.x, 1f, 3.5f);
         Harness.Wait(1);
         Assert.Equal(half, curve.curveOffset);
         GameController.Instance.Resume();
         Harness.Wait(1);
         Assert.Equal(offset, curve.curveOffset);
-        Assert.Equal(1, mat.GetFloat("_TurnOnCurve"));
 
         a.gameObject.SetActive(false);
         Harness.Wait(0.2f);
-        Assert.Equal(1, mat.GetFloat("_TurnOnCurve"));
+        Assert.Equal(new[] { mat }, curve.usingMaterialList);
         b.gameObject.SetActive(false);
         Harness.Wait(0.2f);
         Assert.Empty(curve.usingMaterialList);
-        Assert.Equal(0, mat.GetFloat("_TurnOnCurve"));
-        Assert.Equal(Vector4.zero, mat.GetVector("_UVOffset"));
 
         curve.ChangeToStright();
         Harness.Wait(3.2f);

@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 4, 5, 6, 9, 10, 11, 12, 13, 14, 15, 18, 22, 33 (scenes, unlock, ads, offers, shop, gifts,
-/// treasure) and the rules under them: treasure states and timers, the key-for-energy rate, ad daily
+/// Jobs 3, 4, 5, 6, 9, 10, 11, 12, 13, 14, 15, 18, 22, 33, 35 (scenes, unlock, buildings, ads, offers, shop,
+/// gifts, treasure) and the rules under them: treasure states and timers, the key-for-energy rate, ad daily
 /// maximum and interval, auto-pop order.
 /// </summary>
 public class ShopTests
@@ -126,6 +126,28 @@ public class ShopTests
         Assert.True(Harness.Player.GetBuildingGroupUnlockState(2));
         Assert.Equal(40, Convert.ToInt32(Saved("prop", "2")));
         Assert.Equal(true, Saved("buildingGroupUnlock", "2"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void BuildingButtonOpensTheBuildingsWhoseUpgradeChargesItsCostOrOffersTheProp()
+    {
+        ToMain(",\"prop\":{\"1\":1000}");
+        Harness.Run("click BottomParts.BuildingOnClick");
+        Assert.Equal(PanelType.BuildingDetailPanel, Harness.Top);
+        BuildingUpgradItem item = BuildingDetailPanel.Instance.buildingUpgradItemDic[1][1];
+        Assert.Equal(new[] { "0/5", "1000" }, new[] { item.levelText.text, item.costText.text });
+        Harness.Run("click BuildingUpgradItem.OnClick");
+        Assert.Equal(new[] { "1/5", "1500" }, new[] { item.levelText.text, item.costText.text });
+        Assert.Equal(0, Convert.ToInt32(Saved("prop", "1")));
+        Assert.Equal(2, Convert.ToInt32(Saved("score", "multiple")));
+        Assert.Equal(1, Convert.ToInt32(Saved("buildingUnitLevel", "1_1")));
+        Harness.Run("click BuildingUpgradItem.OnClick");
+        Assert.Equal(PanelType.PropNotEnoughPanel, Harness.Top);
+        Assert.Equal("1/5", item.levelText.text);
+        Harness.Run("key Escape");
+        Harness.Run("key Escape");
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
         Assert.Empty(Harness.Errors);
     }
 

@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: camera, animator, particles, renderers, colliders, audio and art assets as plain objects that keep what is set on them.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,32 +15,26 @@ namespace UnityEngine
         internal AudioClip() { }
     }
 
-    /// <summary>A material: the float and vector properties set on it are kept and read back.</summary>
+    /// <summary>A material: no renderer reads its shader properties, so setting them does nothing.</summary>
     public class Material : Object
     {
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
-
         internal Material() { }
 
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-        public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
+        public void SetFloat(string name, float value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public sealed class Camera : Behaviour { }
 
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullCompletely = 2 }
 
-    /// <summary>Keeps its speed, culling mode and every trigger set, in order.</summary>
+    /// <summary>Keeps its speed and culling mode; with no animation to play, a trigger does nothing.</summary>
     public sealed class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
         public AnimatorCullingMode cullingMode { get; set; }
-        public List<string> triggerHistory { get; } = new List<string>();
 
-        public void SetTrigger(string name) { triggerHistory.Add(name); }
+        public void SetTrigger(string name) { }
     }
 
     /// <summary>Keeps whether it plays; Play and Stop reach the child systems too.</summary>

@@ -182,6 +182,17 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+
+        /// <summary>The first such component on this object or the nearest of its parents.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.m_Parent)
+            {
+                T c = t.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default(T);
+        }
     }
 
     /// <summary>Position, rotation, scale and place in the tree. World position = parent's world position + local position.</summary>

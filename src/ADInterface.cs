@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 广告打点接口：界面打开、关闭等时机通知平台（平台据此决定是否展示插屏等广告）
 /// </summary>
@@ -12,23 +10,7 @@ public class ADInterface : MonoSingletonBase<ADInterface>
     /// <param name="param">附加参数，没有时为 null</param>
     public void SendPointType(ADPointType type, string param = null)
     {
-        try
-        {
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = unity.GetStatic<AndroidJavaObject>("currentActivity");
-            // The enum name is the point the host receives, e.g. "MainStart".
-            if (param == null)
-            {
-                jo.Call("SendEvent", "ADPoint", type.ToString());
-            }
-            else
-            {
-                jo.Call("SendEvent", "ADPoint", type.ToString(), param);
-            }
-        }
-        catch (System.Exception e)
-        {
-            Debug.Log(e.Message);
-        }
+        // The enum name is the point the host receives, e.g. "MainStart".
+        PlatformSetting.CallActivity("ADPoint", type.ToString(), param);
     }
 }

@@ -191,7 +191,7 @@ public class AutoGiftCheck : SingletonBase<AutoGiftCheck>
     }
 
     /// <summary>
-    /// 计费码是 A 包、C 包还是都不是（与 GiftBase 的判断相同）
+    /// 计费码是 A 包、C 包还是都不是
     /// </summary>
     public GiftType GetGiftType(int payCode)
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// 数据统计：把游戏事件和它的参数发给平台
@@ -121,15 +120,6 @@ public class CollectInfoEvent
                 paramDic[args[i]] = args[i + 1];
             }
         }
-        try
-        {
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = unity.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call("SendEvent", "CollectInfo", eventName, MiniJSON.Json.Serialize(paramDic));
-        }
-        catch (System.Exception e)
-        {
-            Debug.Log(e.Message);
-        }
+        PlatformSetting.CallActivity("CollectInfo", eventName, MiniJSON.Json.Serialize(paramDic));
     }
 }

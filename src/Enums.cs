@@ -167,9 +167,6 @@ public enum LaneType
 public enum SceneType
 {
     Null = 0,
-    Scene1 = 1,
-    Scene2 = 2,
-    Scene3 = 3,
 }
 
 /// <summary>

@@ -23,35 +23,30 @@ public class GiftBase : PanelBase
     public GiftType giftType;
 
     /// <summary>
-    /// 初始化礼包数据：内容格式为 "类型*数量|类型*数量"
+    /// 初始化礼包数据
     /// </summary>
     /// <param name="payIndex">支付序号（PayData 的行 id）</param>
     public void InitData(int payIndex)
     {
         payCode = SingletonBase<PayData>.Instance.GetPayCode(payIndex);
         PayType payType = SingletonBase<PayData>.Instance.GetPayType(payIndex);
-        string original = SingletonBase<PayJsonData>.Instance.GetContent(payType.ToString());
-        string[] array = ConvertTool.StringToAnyTypeArray<string>(original, '|');
-        propCountArray = new int[array.Length];
-        propTypeArray = new int[array.Length];
+        ParseContent(SingletonBase<PayJsonData>.Instance.GetContent(payType.ToString()), out propTypeArray, out propCountArray);
+        giftType = SingletonBase<AutoGiftCheck>.Instance.GetGiftType(payCode);
+    }
+
+    /// <summary>
+    /// 解析内容 "类型*数量|类型*数量"，得到各道具的类型 id 和数量
+    /// </summary>
+    public static void ParseContent(string content, out int[] typeArray, out int[] countArray)
+    {
+        string[] array = ConvertTool.StringToAnyTypeArray<string>(content, '|');
+        typeArray = new int[array.Length];
+        countArray = new int[array.Length];
         for (int i = 0; i < array.Length; i++)
         {
             string[] subArray = ConvertTool.StringToAnyTypeArray<string>(array[i], '*');
-            propTypeArray[i] = Int32.Parse(subArray[0]);
-            propCountArray[i] = Int32.Parse(subArray[1]);
-        }
-        // The A and C bags are the gifts whose pay code the player data keeps for them.
-        if (payCode == SingletonBase<PlayerData>.Instance.GetATypeBagPayCode())
-        {
-            giftType = GiftType.ABag;
-        }
-        else if (payCode == SingletonBase<PlayerData>.Instance.GetCTypeBagPayCode())
-        {
-            giftType = GiftType.CBag;
-        }
-        else
-        {
-            giftType = GiftType.None;
+            typeArray[i] = Int32.Parse(subArray[0]);
+            countArray[i] = Int32.Parse(subArray[1]);
         }
     }
 }

@@ -109,8 +109,13 @@ public class NetworkHelper : SingletonBase<NetworkHelper>
     /// </summary>
     public string GetUserPassword()
     {
-        byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(GetUserId()));
-        return Convert.ToHexString(hash).ToLowerInvariant();
+        byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(GetUserId()));
+        StringBuilder builder = new StringBuilder();
+        for (int i = 0; i < hash.Length; i++)
+        {
+            builder.Append(hash[i].ToString("x2"));
+        }
+        return builder.ToString();
     }
 
     public string GetPlatform()

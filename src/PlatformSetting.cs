@@ -42,7 +42,7 @@ public class PlatformSetting : MonoBehaviour
     /// </summary>
     public void ShowToast(string text)
     {
-        CallActivity("ShowToast", text);
+        CallActivity("Platform", "ShowToast", text);
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class PlatformSetting : MonoBehaviour
     /// </summary>
     public void MoreGame()
     {
-        CallActivity("MoreGame", null);
+        CallActivity("Platform", "MoreGame", null);
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ public class PlatformSetting : MonoBehaviour
     /// </summary>
     public void AboutInfo()
     {
-        CallActivity("AboutInfo", null);
+        CallActivity("Platform", "AboutInfo", null);
     }
 
     /// <summary>
@@ -66,16 +66,16 @@ public class PlatformSetting : MonoBehaviour
     /// </summary>
     public void ExitGame()
     {
-        CallActivity("ExitGame", null);
+        CallActivity("Platform", "ExitGame", null);
         Application.Quit();
     }
 
     /// <summary>
-    /// Every platform request goes through the activity's SendEvent, as AdvertisementControl sends
-    /// its ad requests; param null sends the event alone. A failure only logs, so the game goes on
-    /// without the phone.
+    /// Every request to the phone (platform, ad points, statistics) goes through the activity's
+    /// SendEvent, as AdvertisementControl sends its ad requests; param null sends the event alone.
+    /// A failure only logs, so the game goes on without the phone.
     /// </summary>
-    private void CallActivity(string eventName, string param)
+    public static void CallActivity(string type, string eventName, string param)
     {
         try
         {
@@ -83,11 +83,11 @@ public class PlatformSetting : MonoBehaviour
             AndroidJavaObject jo = unity.GetStatic<AndroidJavaObject>("currentActivity");
             if (param == null)
             {
-                jo.Call("SendEvent", "Platform", eventName);
+                jo.Call("SendEvent", type, eventName);
             }
             else
             {
-                jo.Call("SendEvent", "Platform", eventName, param);
+                jo.Call("SendEvent", type, eventName, param);
             }
         }
         catch (System.Exception e)

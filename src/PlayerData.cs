@@ -98,18 +98,6 @@ public class PlayerData : IJsonData<PlayerData>
     }
 
     /// <summary>
-    /// 设置历史最高分，并通知 ScoreChangeEvent
-    /// </summary>
-    public void SetScoreHistoryRecord(int score)
-    {
-        SetProperty(ScoreKey, "historyRecord", score);
-        if (ScoreChangeEvent != null)
-        {
-            ScoreChangeEvent(score);
-        }
-    }
-
-    /// <summary>
     /// 分数倍数（也作为玩家等级上报）
     /// </summary>
     public int GetScoreMultiple()

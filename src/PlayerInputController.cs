@@ -22,11 +22,6 @@ public class PlayerInputController : MonoBehaviour
     /// </summary>
     public float minSwipeDistance = 30f;
 
-    /// <summary>
-    /// 最近一次交给玩家的输入
-    /// </summary>
-    public PlayerInputType curInputType = PlayerInputType.Null;
-
     private bool isPressed;
     private Vector3 pressPos;
 
@@ -48,7 +43,6 @@ public class PlayerInputController : MonoBehaviour
     public void StartRun()
     {
         ResetInput();
-        curInputType = PlayerInputType.Null;
         bool isGuideDone = SingletonBase<PlayerData>.Instance.GetUIGuideFirstStarGameState();
         isCanTouch = isGuideDone;
         isGuidePlayerInput = !isGuideDone;
@@ -103,7 +97,6 @@ public class PlayerInputController : MonoBehaviour
 
     private void DoInput(PlayerInputType inputType)
     {
-        curInputType = inputType;
         PlayerController player = PlayerController.Instance;
         switch (inputType)
         {

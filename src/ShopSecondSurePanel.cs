@@ -43,18 +43,9 @@ public class ShopSecondSurePanel : PanelBase
         hintText.text = SingletonBase<PayJsonData>.Instance.GetHint2(payType.ToString());
         costText.text = SingletonBase<PayData>.Instance.GetCost((int)payType).ToString() + "元";
 
-        string original = SingletonBase<PayJsonData>.Instance.GetContent(payType.ToString());
-        string[] array = ConvertTool.StringToAnyTypeArray<string>(original, '|');
-        propTypeArray = new int[array.Length];
-        propCountArray = new int[array.Length];
-        for (int i = 0; i < array.Length; i++)
-        {
-            string[] subArray = ConvertTool.StringToAnyTypeArray<string>(array[i], '*');
-            propTypeArray[i] = Int32.Parse(subArray[0]);
-            propCountArray[i] = Int32.Parse(subArray[1]);
-        }
+        GiftBase.ParseContent(SingletonBase<PayJsonData>.Instance.GetContent(payType.ToString()), out propTypeArray, out propCountArray);
         // Key and crystal packs hold one prop; the first one is what the panel shows.
-        if (array.Length > 0)
+        if (propTypeArray.Length > 0)
         {
             propCountText.text = "X" + propCountArray[0];
             propIconImage.sprite = SpriteManager.Instance.GetSpriteByName(SingletonBase<PropTypeData>.Instance.GetPropIconName(propTypeArray[0]));

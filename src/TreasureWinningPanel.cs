@@ -1,10 +1,9 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// 开宝箱获奖界面：发放所开宝箱的奖励并显示。
-/// 各宝箱的内容格式同礼包："道具类型id*数量|道具类型id*数量"，在预设体里配置。
+/// 各宝箱的内容格式同礼包："道具类型id*数量|道具类型id*数量"。
 /// </summary>
 public class TreasureWinningPanel : PanelBase
 {
@@ -80,23 +79,22 @@ public class TreasureWinningPanel : PanelBase
     /// </summary>
     private void GetReward(string content)
     {
-        string[] array = ConvertTool.StringToAnyTypeArray<string>(content, '|');
-        for (int i = 0; i < array.Length; i++)
+        int[] typeArray;
+        int[] countArray;
+        GiftBase.ParseContent(content, out typeArray, out countArray);
+        for (int i = 0; i < typeArray.Length; i++)
         {
-            string[] subArray = ConvertTool.StringToAnyTypeArray<string>(array[i], '*');
-            int propTypeId = Int32.Parse(subArray[0]);
-            int count = Int32.Parse(subArray[1]);
-            SingletonBase<PlayerData>.Instance.AddPropNum(SingletonBase<PropTypeData>.Instance.GetPropType(propTypeId), count);
+            SingletonBase<PlayerData>.Instance.AddPropNum(SingletonBase<PropTypeData>.Instance.GetPropType(typeArray[i]), countArray[i]);
             if (i < rewardItemArray.Length)
             {
-                rewardIconArray[i].sprite = SpriteManager.Instance.GetSpriteByName(SingletonBase<PropTypeData>.Instance.GetPropIconName(propTypeId));
-                rewardCountTextArray[i].text = "X" + count;
+                rewardIconArray[i].sprite = SpriteManager.Instance.GetSpriteByName(SingletonBase<PropTypeData>.Instance.GetPropIconName(typeArray[i]));
+                rewardCountTextArray[i].text = "X" + countArray[i];
             }
         }
         SingletonBase<PlayerData>.Instance.SaveData();
         for (int i = 0; i < rewardItemArray.Length; i++)
         {
-            rewardItemArray[i].SetActive(i < array.Length);
+            rewardItemArray[i].SetActive(i < typeArray.Length);
         }
     }
 

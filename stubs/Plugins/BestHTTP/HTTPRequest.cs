@@ -36,12 +36,6 @@ namespace BestHTTP
 
         public OnRequestFinishedDelegate Callback { get; set; }
 
-        /// <summary>The answer, once finished; null if the request failed.</summary>
-        public HTTPResponse Response { get; private set; }
-
-        /// <summary>Why the request failed, or null.</summary>
-        public Exception Exception { get; private set; }
-
         public void AddField(string fieldName, string value)
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
@@ -55,7 +49,6 @@ namespace BestHTTP
             Task.Run(async () =>
             {
                 HTTPResponse response = null;
-                Exception error = null;
                 try
                 {
                     using (HttpRequestMessage message = new HttpRequestMessage(MethodType == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, Uri))
@@ -73,13 +66,10 @@ namespace BestHTTP
                 }
                 catch (Exception e)
                 {
-                    error = e;
                     Debug.LogWarning("HTTP request to " + Uri + " failed: " + e.Message);
                 }
                 EngineHost.RunOnMainThread(() =>
                 {
-                    Response = response;
-                    Exception = error;
                     if (Callback != null)
                     {
                         Callback(this, response);
@@ -100,12 +90,5 @@ namespace BestHTTP
 
         public int StatusCode { get; private set; }
 
-        public string DataAsText { get; private set; }
-
-        /// <summary>True for a 2xx status.</summary>
-        public bool IsSuccess
-        {
-            get { return StatusCode >= 200 && StatusCode < 300; }
-        }
-    }
+        public string DataAsText { get; private set; }    }
 }

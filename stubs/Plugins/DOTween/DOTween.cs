@@ -30,12 +30,6 @@ namespace DG.Tweening
                 (a, b, e) => (int)Math.Round(a + (b - a) * e));
         }
 
-        public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Create<float, float, FloatOptions>(getter, setter, endValue, duration,
-                (a, b, e) => a + (b - a) * e);
-        }
-
         public static TweenerCore<Vector4, Vector4, VectorOptions> To(DOGetter<Vector4> getter, DOSetter<Vector4> setter, Vector4 endValue, float duration)
         {
             return Create<Vector4, Vector4, VectorOptions>(getter, setter, endValue, duration,

@@ -34,10 +34,6 @@ namespace DG.Tweening.Plugins.Options
     {
     }
 
-    public struct FloatOptions
-    {
-    }
-
     public struct VectorOptions
     {
     }

@@ -129,7 +129,8 @@ public class RunTests
             Assert.Equal(cost.ToString(), panel.costKeyCountText.text);
             Assert.Equal(z, PlayerZ);
             Harness.Run("click ResurreecPanel.resurBtnGO");
-            Harness.Wait(0.2f);
+            // The key count shown runs down to the new count in 0.5 s; the next death comes after it.
+            Harness.Wait(0.6f);
             Assert.Equal(PanelType.GameUIPanel, Harness.Top);
             Assert.True(PlayerZ > z);
         }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 主界面底部按钮栏
 /// </summary>
@@ -18,17 +16,7 @@ public class BottomParts : PanelBase
     /// </summary>
     public void ChangeParent(PanelType panelType)
     {
-        Transform panelTran = UIManager.Instance.m_PanelDict[panelType].transform;
-        transform.SetParent(panelTran.parent);
-        transform.SetAsLastSibling();
-        if (panelType == PanelType.MaininterfacePanel)
-        {
-            transform.SetSiblingIndex(panelTran.GetSiblingIndex() + 1);
-        }
-        else
-        {
-            transform.SetSiblingIndex(panelTran.GetSiblingIndex());
-        }
+        ChangeParent(panelType, panelType == PanelType.MaininterfacePanel);
     }
 
     /// <summary>

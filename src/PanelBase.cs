@@ -90,6 +90,17 @@ public class PanelBase : MonoBehaviour
     }
 
     /// <summary>
+    /// 移到要显示的界面所在的画布，isAbove 时盖在它上面，否则被它盖住（顶部道具栏、底部按钮栏）
+    /// </summary>
+    protected void ChangeParent(PanelType panelType, bool isAbove)
+    {
+        Transform panelTran = UIManager.Instance.m_PanelDict[panelType].transform;
+        transform.SetParent(panelTran.parent);
+        transform.SetAsLastSibling();
+        transform.SetSiblingIndex(isAbove ? panelTran.GetSiblingIndex() + 1 : panelTran.GetSiblingIndex());
+    }
+
+    /// <summary>
     /// 界面成为当前界面（显示后或上层界面关闭后）时调用
     /// </summary>
     public virtual void CurrentFocusPanel()

@@ -23,19 +23,7 @@ public class ProppertyDisplayPanel : PanelBase
     /// </summary>
     public void ChangeParent(PanelType panelType)
     {
-        Transform panelTran = UIManager.Instance.m_PanelDict[panelType].transform;
-        transform.SetParent(panelTran.parent);
-        transform.SetAsLastSibling();
-        switch (panelType)
-        {
-            case PanelType.TreasurePanel:
-            case PanelType.ShopPanel:
-                transform.SetSiblingIndex(panelTran.GetSiblingIndex() + 1);
-                break;
-            default:
-                transform.SetSiblingIndex(panelTran.GetSiblingIndex());
-                break;
-        }
+        ChangeParent(panelType, panelType == PanelType.TreasurePanel || panelType == PanelType.ShopPanel);
     }
 
     /// <summary>

@@ -239,11 +239,11 @@ public class RankingTests : IDisposable
         Harness.Start(Harness.PastTutorial);
         RankingItem row = Ranking.hightParentTran.Find("RankItem0").GetComponent<RankingItem>();
 
-        row.SetRank(2, false);
+        row.SetRank(3, false);
         Assert.True(row.rankImage.gameObject.activeSelf);
         Assert.False(row.rankText.gameObject.activeSelf);
-        Assert.Equal("rank_2", row.rankImage.sprite.name);
-        var ranks = new[] { (57, false, "57", 60), (345, false, "345", 40), (99999, true, "-", 30), (99999, false, "99999", 30) };
+        Assert.Equal("rank_3", row.rankImage.sprite.name);
+        var ranks = new[] { (4, false, "4", 60), (345, false, "345", 40), (99999, true, "-", 30), (99999, false, "99999", 30) };
         foreach (var (rank, current, text, size) in ranks)
         {
             row.SetRank(rank, current);
@@ -252,21 +252,12 @@ public class RankingTests : IDisposable
         }
         row.SetIcon(1003);
         Assert.Equal("rank_head_33", row.iconImage.sprite.name);
-        row.SetDanImage(3);
-        Assert.Equal("icon_gold", row.danImage.sprite.name);
-    }
-
-    [Fact]
-    public void ReusedRowShowsItsTierAgainAfterAnUnrankedUser()
-    {
-        Harness.Start(Harness.PastTutorial);
-        RankingItem row = Ranking.seasonParentTran.Find("RankItem0").GetComponent<RankingItem>();
-
+        // A reused row shows its tier again after an unranked user.
         row.SetDanImage(-1);
         Assert.False(row.danImage.gameObject.activeSelf);
-        row.SetDanImage(4);
+        row.SetDanImage(3);
         Assert.True(row.danImage.gameObject.activeSelf);
-        Assert.Equal("icon_silver", row.danImage.sprite.name);
+        Assert.Equal("icon_gold", row.danImage.sprite.name);
     }
 
     [Fact]

@@ -160,7 +160,7 @@ public static class Host
     static void Click(string target, string arg)
     {
         MonoBehaviour owner = Owner(target, out string name);
-        MemberInfo member = owner.GetType().GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).First();
+        MemberInfo member = Public(owner, name);
         if (member is MethodInfo method)
         {
             ParameterInfo[] parameters = method.GetParameters();
@@ -184,7 +184,16 @@ public static class Host
     static T Member<T>(string target) where T : Component
     {
         MonoBehaviour owner = Owner(target, out string name);
-        return (T)Value(owner, owner.GetType().GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).First());
+        return (T)Value(owner, Public(owner, name));
+    }
+
+    /// <summary>
+    /// 只能碰到公开成员，按钮与手机也是这样
+    /// </summary>
+    static MemberInfo Public(MonoBehaviour owner, string name)
+    {
+        return owner.GetType().GetMember(name, BindingFlags.Public | BindingFlags.Instance).FirstOrDefault()
+            ?? throw new ArgumentException(owner.GetType().Name + " has no public member " + name);
     }
 
     static object Value(object owner, MemberInfo member)

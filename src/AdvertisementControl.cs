@@ -15,8 +15,8 @@ public class AdvertisementControl : MonoSingletonBase<AdvertisementControl>
     public AdvertisementData.SwitchType curAdvertiseType;
     public System.Action<bool> adFinishCallBack;
 
-    //参数存储txt的URL
-    public string url = "http://127.0.0.1/rexueaotechaorenpaoku/AdvertisementConfig.txt";
+    //参数存储txt的URL，在 PlatformSetting 预设体的 AdvertisementControl 物体上设置
+    public string url;
     public override void Init()
     {
     }

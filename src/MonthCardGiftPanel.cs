@@ -47,9 +47,9 @@ public class MonthCardGiftPanel : GiftBase {
             for(int i = propTypeArray.Length, iMax = i; i > 0; --i) {
                 SingletonBase<PlayerData>.Instance.AddPropNum(SingletonBase<PropTypeData>.Instance.GetPropType(propTypeArray[iMax - i]), propCountArray[iMax - i]);
             }
-            SingletonBase<PlayerData>.Instance.SaveData();
             SingletonBase<PlayerData>.Instance.SetMonthCardGiftRewardsState(true);
             SingletonBase<PlayerData>.Instance.SetMonthCardGiftRewardsDate(DateTime.Now.Day);
+            SingletonBase<PlayerData>.Instance.SaveData();
             CloseOnClick();
             CollectInfoEvent.SendGiftEvent(CollectInfoEvent.EventType.Gift_MonthCardGift, GiftEventType.Pay, "Level", SingletonBase<PlayerData>.Instance.GetScoreMultiple().ToString());
         }

@@ -285,7 +285,6 @@ public class TreasurePanel : PanelBase
                     return;
                 }
                 PlayerData.Instance.ReducePropNum(PropType.Key, nowOpenCost);
-                PlayerData.Instance.SaveData();
                 UIManager.Instance.ShowPanel(PanelType.TreasureWinningPanel);
                 TreasureWinningPanel.Instance.OpenNormalTreasure(false);
                 CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Chest_OpenNow, new string[] { "Level", PlayerData.Instance.GetScoreMultiple().ToString() });
@@ -311,14 +310,15 @@ public class TreasurePanel : PanelBase
             {
                 PlayerData.Instance.SetNormalTreasureState(NormalTreasureState.Buy);
             }
+            PlayerData.Instance.SaveData();
         }
     }
 
     void SuccessBuyNormalTreasure()
     {
         PlayerData.Instance.ReducePropNum(PropType.Energy, buyTreasureCost);
-        PlayerData.Instance.SaveData();
         PlayerData.Instance.AddNormalTreasureCount(1);
+        PlayerData.Instance.SaveData();
         CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Chest_Buy, new string[] { "Level", PlayerData.Instance.GetScoreMultiple().ToString() });
     }
 

@@ -21,8 +21,12 @@ public static class Harness
     public const string PastTutorial = "\"guide\":{\"isFirstEnterGame\":false,\"firstStarGame\":true,\"buildUpgrade\":true,"
         + "\"characterUpgrade\":true,\"enterTreasure\":true,\"openTreasure\":true,\"nowOpenTreasure\":true,\"ranking\":true}";
 
+    /// <summary>The one save folder of this test run, emptied at each fresh start and removed when the run ends.</summary>
+    static readonly string Folder = Directory.CreateTempSubdirectory("runner-test").FullName;
+
     static Harness()
     {
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(Folder, true);
         Application.logMessageReceived += (condition, stackTrace, type) =>
         {
             Logs.Add(condition);
@@ -35,19 +39,24 @@ public static class Harness
 
     /// <summary>
     /// Clears the engine and the game's plain singletons, then lays the player's save: the given
-    /// sections of the player data (JSON members, e.g. PastTutorial), or a fresh install when null.
+    /// sections of the player data (JSON members, e.g. PastTutorial), or a fresh install when null;
+    /// keepSave leaves the save folder as the last run left it.
     /// </summary>
-    public static void Reset(string playerSections = null)
+    public static void Reset(string playerSections = null, bool keepSave = false)
     {
         EngineHost.Reset();
         Errors.Clear();
         Logs.Clear();
-        string folder = Directory.CreateTempSubdirectory("runner-test").FullName;
-        EngineHost.PersistentDataPath = folder;
+        EngineHost.PersistentDataPath = Folder;
+        if (!keepSave)
+        {
+            Directory.Delete(Folder, true);
+            Directory.CreateDirectory(Folder);
+        }
         if (playerSections != null)
         {
             string player = MiniJSON.Json.Serialize("{" + playerSections + "}");
-            File.WriteAllText(Path.Combine(folder, "prefs.json"), "{\"Player\":" + player + "}");
+            File.WriteAllText(Path.Combine(Folder, "prefs.json"), "{\"Player\":" + player + "}");
         }
         foreach (Type type in typeof(UIManager).Assembly.GetTypes())
         {
@@ -64,9 +73,9 @@ public static class Harness
     /// <summary>
     /// Starts the game (the example's scene root) and runs frames until loading has given way.
     /// </summary>
-    public static UIManager Start(string playerSections = null)
+    public static UIManager Start(string playerSections = null, bool keepSave = false)
     {
-        Reset(playerSections);
+        Reset(playerSections, keepSave);
         UIManager uiManager = SceneRoot.Build();
         for (int i = 0; i < 300 && !(uiManager.isLoadComplete && GameObject.Find("LoadingPage") == null); i++)
         {

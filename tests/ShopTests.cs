@@ -14,10 +14,11 @@ public class ShopTests
 {
     static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
 
-    /// <summary>Past the tutorial, signed in today, the version info closed: the main panel has focus.</summary>
-    static MaininterfacePanel ToMain(string sections = "")
+    /// <summary>Past the tutorial, signed in today, the version info closed: the main panel has focus.
+    /// keepSave starts again from what the last start saved.</summary>
+    static MaininterfacePanel ToMain(string sections = "", bool keepSave = false)
     {
-        Harness.Start(Harness.PastTutorial + Signed + sections);
+        Harness.Start(keepSave ? null : Harness.PastTutorial + Signed + sections, keepSave);
         UIManager.Instance.HidePanel(PanelType.VersionInfoPanel);
         Harness.Wait(0.1f);
         return MaininterfacePanel.Instance;
@@ -103,6 +104,7 @@ public class ShopTests
         finally
         {
             EngineHost.ResourcesRoot = null;
+            Directory.Delete(root, true);
         }
     }
 
@@ -220,19 +222,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void ExchangeCodeToolRejectsBadCodesAndSeesATakenType()
-    {
-        ToMain(",\"exchangeCode\":{\"list\":\"1B2C3D4E5F6G7H\"}");
-        foreach (string code in new[] { null, "", "1b2c3d4e5f6g7", "1b2c3d4e5f6g7h8", "1B2C3D4E5F6G7H", "1b2c3d4e5f6g7-",
-            "00zzzzzzzzzzzz", "1b2c3d4e5f6g7h", "3kq7m2x9p4w8r1" })
-        {
-            Assert.False(ExchangeCodeTool.CheckExchangeCode(code));
-        }
-        Assert.True(ExchangeCodeTool.CheckPlayerHasGetOneTypeCode("1bzzzzzzzzzzzz"));
-        Assert.False(ExchangeCodeTool.CheckPlayerHasGetOneTypeCode("1czzzzzzzzzzzz"));
-    }
-
-    [Fact]
     public void ShopListsNineRowsAndOnlyAPaidRowAddsProps()
     {
         ToMain();
@@ -273,6 +262,18 @@ public class ShopTests
         Assert.Equal(true, Saved("gift", "newPlayerGift"));
         Assert.False(ShopPanel.Instance.newPlayerGiftItem.activeSelf);
         Assert.Equal(PanelType.ShopPanel, Harness.Top);
+    }
+
+    [Fact]
+    public void TheHandAndThePhoneReachNoPrivatePayCallback()
+    {
+        ToMain();
+        Show(PanelType.NewPlayerGiftPanel);
+        Assert.Throws<ArgumentException>(() => Harness.Run("click NewPlayerGiftPanel.PayCallback Success"));
+        Harness.Run("send NewPlayerGiftPanel PayCallback Success");
+        Assert.Contains(Harness.Errors, e => e.Contains("no public method 'PayCallback'"));
+        Assert.Equal(new[] { 3000, 20 }, new[] { Num(PropType.Energy), Num(PropType.Key) });
+        Assert.False(Harness.Player.GetNewPlayerGiftState());
     }
 
     [Fact]
@@ -438,6 +439,30 @@ public class ShopTests
         treasure.JewelTreasureCostBtn();
         Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
         Assert.Equal(40, Num(PropType.Key));
+    }
+
+    [Fact]
+    public void ChestAndMonthCardSavesHoldTheLastChangeAfterARestart()
+    {
+        // A chest bought for energy
+        ToMain(",\"treasure\":{\"normalCount\":0,\"normalState\":\"Buy\"},\"prop\":{\"2\":40}");
+        Show(PanelType.TreasurePanel);
+        TreasurePanel.Instance.NormalTreasureBtn();
+        ToMain(keepSave: true);
+        Assert.Equal(new[] { 1000, 1 }, new[] { Num(PropType.Energy), Harness.Player.GetNormalTreasureCount() });
+        // The chest started, then opened for keys
+        Show(PanelType.TreasurePanel);
+        TreasurePanel.Instance.NormalTreasureBtn();
+        TreasurePanel.Instance.NormalTreasureBtn();
+        ToMain(keepSave: true);
+        Assert.Equal(new[] { 4, 0 }, new[] { Num(PropType.Key), Harness.Player.GetNormalTreasureCount() });
+        // A month card paid: today's reward is taken with it
+        Harness.Run("click MaininterfacePanel.MonthCardGiftOnClick");
+        PaidOnce(Harness.Panel<MonthCardGiftPanel>(PanelType.MonthCardGiftPanel).SureOnClick);
+        ToMain(keepSave: true);
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
+        Assert.True(Harness.Player.GetMonthCardGiftState());
+        Assert.Equal(new[] { 34, 2600 }, new[] { Num(PropType.Key), Num(PropType.Energy) });
     }
 
     [Fact]

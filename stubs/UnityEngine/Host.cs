@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -74,13 +75,19 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) { Input.s_MousePosition = position; }
 
-        /// <summary>GameObject.Find(objectName).SendMessage(methodName, argument), as the phone's activity does (argument may be null).</summary>
+        /// <summary>GameObject.Find(objectName).SendMessage(methodName, argument), as the phone's activity does (argument may be null);
+        /// the phone reaches public methods only.</summary>
         public static void SendMessage(string objectName, string methodName, string argument)
         {
             GameObject go = GameObject.Find(objectName);
             if (go == null)
             {
                 Debug.LogError("SendMessage: no active object named '" + objectName + "'.");
+                return;
+            }
+            if (!Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().GetMember(methodName, MemberTypes.Method, BindingFlags.Public | BindingFlags.Instance).Length > 0))
+            {
+                Debug.LogError("SendMessage: '" + objectName + "' has no public method '" + methodName + "'.");
                 return;
             }
             if (argument == null) go.SendMessage(methodName);

@@ -15,7 +15,7 @@ using Ad = AdvertisementData.SwitchType;
 public class FrameworkTests
 {
     /// <summary>Past the tutorial and signed in today, so no sign-in panel pops.</summary>
-    static readonly string Settled = Harness.PastTutorial + ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
+    static readonly string Settled = Harness.PastTutorial + Harness.Signed;
 
     [Fact]
     public void FirstStartLoadsEveryPanelHiddenAndShowsTheGuide()
@@ -105,6 +105,9 @@ public class FrameworkTests
         Assert.True(main.goMonthCardGiftBtn.transform.Find("BeforeGetBtn").gameObject.activeSelf);
         Assert.Equal(GuideStep.EnterCharacterUpgrade, UIGuide.Instance.curGuideStep);
         Assert.True(UIGuide.Instance.CharacterDetailObj.activeInHierarchy);
+        Harness.Run("click UIGuide.CharacterDetailOnClick");
+        Harness.Run("click UIGuide.PropUpgradeOnClick");
+        Assert.Contains("\"characterUpgrade\":true", PlayerPrefs.GetString("Player"));
         Assert.Empty(Harness.Errors);
     }
 
@@ -137,28 +140,13 @@ public class FrameworkTests
         Assert.Empty(Harness.Errors);
     }
 
-    /// <summary>Plays an ad of the type and sends the phone's answer back.</summary>
-    static bool? Watch(Ad type, string answer)
-    {
-        bool? result = null;
-        AdvertisementControl.Instance.ShowAdvertisement(type, r => result = r);
-        Harness.Run("send AdvertisementControl " + answer + "Advertisement");
-        return result;
-    }
-
     [Fact]
-    public void AdSwitchFollowsPlayerStateAndGuideGatesAndOnlyAFinishCounts()
+    public void AdSwitchFollowsPlayerStateAndGuideGates()
     {
         Harness.Start();
         AdvertisementData ads = SingletonBase<AdvertisementData>.Instance;
         Assert.False(ads.GetSwitch(Ad.building) || ads.GetSwitch(Ad.role));
         Assert.True(ads.GetSwitch(Ad.treasureNormal));
-        Assert.False(Watch(Ad.treasureNormal, "Fail"));
-        Assert.Contains(Harness.ActivityCalls(), c => c.Contains("ShowVideoAdtreasureNormal"));
-        Assert.Equal(0, ads.GetAdvertiseTimes(Ad.treasureNormal));
-        Assert.True(Watch(Ad.treasureNormal, "Finish"));
-        Assert.Equal(1, ads.GetAdvertiseTimes(Ad.treasureNormal));
-        Assert.Contains("\"curTime\":1", PlayerPrefs.GetString("Advertisement"));
 
         Harness.Start(Harness.PastTutorial);
         Assert.True(SingletonBase<AdvertisementData>.Instance.GetSwitch(Ad.building));

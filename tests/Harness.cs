@@ -21,6 +21,9 @@ public static class Harness
     public const string PastTutorial = "\"guide\":{\"isFirstEnterGame\":false,\"firstStarGame\":true,\"buildUpgrade\":true,"
         + "\"characterUpgrade\":true,\"enterTreasure\":true,\"openTreasure\":true,\"nowOpenTreasure\":true,\"ranking\":true}";
 
+    /// <summary>Signed in today, so no sign-in panel pops when the main interface gets focus.</summary>
+    public static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
+
     /// <summary>The one save folder of this test run, emptied at each fresh start and removed when the run ends.</summary>
     static readonly string Folder = Directory.CreateTempSubdirectory("runner-test").FullName;
 

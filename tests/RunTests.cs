@@ -12,14 +12,13 @@ public class RunTests
     static GameData Data { get { return GameData.Instance; } }
     static GameTime Clock { get { return GameTime.Instance; } }
 
-    /// <summary>Signed in today, so closing the version info gives the main interface focus.</summary>
-    static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
-
-    /// <summary>A past-tutorial save (plus save sections), and a run started the way the game starts one.</summary>
+    /// <summary>A past-tutorial save (plus save sections), the version info closed, and a run started from the
+    /// main interface's start button.</summary>
     static void StartRun(string sections = "")
     {
-        Harness.Start(Harness.PastTutorial + sections);
-        UIGuide.Instance.StartGameOnClick();
+        Harness.Start(Harness.PastTutorial + Harness.Signed + sections);
+        Harness.Run("key Escape");
+        Harness.Run("click BottomParts.StartGameOnClick");
         Harness.Wait(0.5f);
     }
 
@@ -82,12 +81,9 @@ public class RunTests
     [Fact]
     public void MainStartButtonRunsBackKeyPausesWithTheTaskCancelResumesSureEndsForMain()
     {
-        Harness.Start(Harness.PastTutorial + Signed);
-        Harness.Run("key Escape");
-        Harness.Run("click BottomParts.StartGameOnClick");
-        Harness.Wait(1);
+        StartRun();
         Assert.Equal(PanelType.GameUIPanel, Harness.Top);
-        Assert.True(PlayerZ > 5);
+        Assert.True(PlayerZ > 2);
         Harness.Run("key Escape");
         float stopped = Clock.RunTime;
         float z = PlayerZ;
@@ -162,7 +158,7 @@ public class RunTests
     [Fact]
     public void AfterARunTheGuideLeadsToTheBuildingUpgradeThenTheTreasure()
     {
-        Harness.Start("\"guide\":{\"isFirstEnterGame\":false,\"firstStarGame\":true}" + Signed);
+        Harness.Start("\"guide\":{\"isFirstEnterGame\":false,\"firstStarGame\":true}" + Harness.Signed);
         Harness.Run("key Escape");
         Harness.Run("click BottomParts.StartGameOnClick");
         Harness.Run("key Escape");
@@ -183,6 +179,11 @@ public class RunTests
         Harness.Run("click UIGuide.EnterTreasureOnClick");
         Assert.Equal(PanelType.TreasurePanel, Harness.Top);
         Assert.Contains("\"enterTreasure\":true", PlayerPrefs.GetString("Player"));
+        Harness.Run("click UIGuide.OpenTreasureOnClick");
+        Assert.Contains("\"openTreasure\":true", PlayerPrefs.GetString("Player"));
+        Harness.Run("click UIGuide.GetTreasureOnClick");
+        Assert.Equal(PanelType.TreasureWinningPanel, Harness.Top);
+        Assert.Contains("\"nowOpenTreasure\":true", PlayerPrefs.GetString("Player"));
         Assert.Empty(Harness.Errors);
     }
 
@@ -257,9 +258,9 @@ public class RunTests
     }
 
     [Fact]
-    public void CheckPointDropsItsRewardAheadAndEachPassCountsAndSpeedsUp()
+    public void CheckPointDropsItsRewardAheadEachPassCountsAndSpeedsUpAndTheThirdOffersAGiftOnMain()
     {
-        StartRun();
+        StartRun(",\"gift\":{\"newPlayerGift\":true}");
         CheckPointProp point = Item<CheckPointProp>(10, 2);
         Transform reward = GameObject.Find(DropItemManager.TreasureRewardName).transform;
         Assert.Equal(point.transform.position.z - 2, reward.position.z, 3);
@@ -270,9 +271,15 @@ public class RunTests
         Assert.Equal(3, Data.TaskGoThroughCheckPoint);
         Assert.Equal(3, Data.checkPointCount);
         Assert.Equal(13, PlayerController.Instance.playerMoveController.MoveSpeed);
-        Assert.Single(AutoGiftCheck.Instance.CheckPopGift());
         point.Recycle();
         Assert.False(reward.gameObject.activeSelf);
+
+        Harness.Run("key Escape");
+        Harness.Run("click PausePanel.goSureBtn");
+        Harness.Run("key Escape");
+        Assert.Equal(PanelType.LimitTimeGiftPanel, Harness.Top);
+        Harness.Run("key Escape");
+        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
         Assert.Empty(Harness.Errors);
     }
 

@@ -12,13 +12,11 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-    static readonly string Signed = ",\"sign\":{\"lastDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"}";
-
     /// <summary>Past the tutorial, signed in today, the version info closed: the main panel has focus.
     /// keepSave starts again from what the last start saved.</summary>
     static MaininterfacePanel ToMain(string sections = "", bool keepSave = false)
     {
-        Harness.Start(keepSave ? null : Harness.PastTutorial + Signed + sections, keepSave);
+        Harness.Start(keepSave ? null : Harness.PastTutorial + Harness.Signed + sections, keepSave);
         UIManager.Instance.HidePanel(PanelType.VersionInfoPanel);
         Harness.Wait(0.1f);
         return MaininterfacePanel.Instance;
@@ -61,10 +59,10 @@ public class ShopTests
         MaininterfacePanel main = ToMain();
         Assert.False(main.goLeftBtn.activeSelf);
         Assert.True(main.goRightBtn.activeSelf);
-        for (int i = 0; i < 3; i++)
-        {
-            main.RightSwitchSceneOnClick();
-        }
+        main.RightSwitchSceneOnClick();
+        main.RightSwitchSceneOnClick();
+        Assert.False(main.goRightBtn.activeSelf);
+        main.RightSwitchSceneOnClick();
         Assert.Equal(3, main.SelectSceneIndex);
         Assert.Equal(3, BuildingDetailPanel.Instance.curSelectBuildingIndex);
         Assert.Equal(3, BuildingUpgrade3DController.Instance.curSelectIndex);
@@ -181,19 +179,28 @@ public class ShopTests
     {
         ToMain();
         AdvertisementData ad = SingletonBase<AdvertisementData>.Instance;
-        Func<int, double, bool> allowed = (views, secondsAgo) =>
+        Func<bool> allowed = () => AdvertisementControl.Instance.GetSwitch(AdvertisementData.SwitchType.adBtn);
+        Action watch = () =>
         {
-            ad.SetProperty("adBtnConfig", "curTime", views);
-            ad.SetProperty("adBtnConfig", "lastDate", DateTime.Now.AddSeconds(-secondsAgo).ToString());
-            return AdvertisementControl.Instance.GetSwitch(AdvertisementData.SwitchType.adBtn);
+            Harness.Run("click MaininterfacePanel.AdvertiseBtnOnClick");
+            Harness.Run("send AdvertisementControl FinishAdvertisement");
+            Close();
         };
-        Assert.False(allowed(0, 100));
-        Assert.True(allowed(0, 301));
-        Assert.True(allowed(5, 86400));
+        watch();
+        Assert.False(allowed());
+        // The clock passes the 300 s interval, then the day.
+        ad.SetProperty("adBtnConfig", "lastDate", DateTime.Now.AddSeconds(-301).ToString());
+        Assert.True(allowed());
         string config = File.ReadAllText(Path.Combine(EngineHost.ResourcesRoot, "Public/Data/JSON/AdvertisementConfig.json"));
         ad.SetConfigJsonData(config.Replace("\"interval\": 300", "\"interval\": 0"));
-        Assert.True(allowed(4, 0));
-        Assert.False(allowed(5, 0));
+        for (int i = 1; i < 5; i++)
+        {
+            Assert.True(allowed());
+            watch();
+        }
+        Assert.False(allowed());
+        ad.SetProperty("adBtnConfig", "lastDate", DateTime.Now.AddDays(-1).ToString());
+        Assert.True(allowed());
     }
 
     [Fact]
@@ -209,19 +216,6 @@ public class ShopTests
         }
         Assert.Equal(new[] { PanelType.VersionInfoPanel, PanelType.OrderReissueRewardPanel, PanelType.SignPanel,
             PanelType.MonthCardGiftRewardPanel }, shown);
-    }
-
-    [Fact]
-    public void CheckpointGiftPopsOnceAtTheNextFocusAndNeverABoughtOne()
-    {
-        ToMain(",\"gift\":{\"newPlayerGift\":true}");
-        SingletonBase<GameData>.Instance.checkPointCount = 2;
-        AutoGiftCheck.Instance.CheckPointGift();
-        Show(PanelType.ShopPanel);
-        Close();
-        Assert.Equal(PanelType.LimitTimeGiftPanel, Harness.Top);
-        Close();
-        Assert.Equal(PanelType.MaininterfacePanel, Harness.Top);
     }
 
     [Fact]
@@ -411,11 +405,14 @@ public class ShopTests
     }
 
     [Fact]
-    public void TreasureBuysAChestForEnergyStartsItsUnlockAndOpensItForKeys()
+    public void TreasureBuysAChestForEnergyOrAFinishedAdStartsItsUnlockAndOpensItForKeys()
     {
         ToMain(",\"treasure\":{\"normalCount\":0,\"normalState\":\"Buy\"},\"prop\":{\"2\":40}");
         Show(PanelType.TreasurePanel);
         TreasurePanel treasure = TreasurePanel.Instance;
+        Harness.Run("click TreasurePanel.BuyTreasureAdvertiseOnClick");
+        Harness.Run("send AdvertisementControl FailAdvertisement");
+        Assert.Equal(0, Harness.Player.GetNormalTreasureCount());
         treasure.NormalTreasureBtn();
         Assert.Equal(1000, Num(PropType.Energy));
         Assert.Equal(NormalTreasureState.Open, Harness.Player.GetNormalTreasureState());
@@ -429,6 +426,10 @@ public class ShopTests
         Assert.Equal(new[] { 4, 1600, 10, 5 }, new[] { Num(PropType.Key), Num(PropType.Energy), Num(PropType.Magnet), Num(PropType.Shield) });
         Assert.Equal(NormalTreasureState.Buy, Harness.Player.GetNormalTreasureState());
         Assert.Equal(0, Harness.Player.GetNormalTreasureCount());
+        Harness.Run("click TreasurePanel.BuyTreasureAdvertiseOnClick");
+        Harness.Run("send AdvertisementControl FinishAdvertisement");
+        Assert.Equal(1, Harness.Player.GetNormalTreasureCount());
+        Assert.Equal(1600, Num(PropType.Energy));
         Assert.Empty(Harness.Errors);
     }
 
@@ -461,6 +462,11 @@ public class ShopTests
         treasure.JewelTreasureCostBtn();
         Assert.Equal(PanelType.ShopSecondSurePanel, Harness.Top);
         Assert.Equal(40, Num(PropType.Key));
+        Close();
+        Harness.Player.AddPropNum(PropType.Key, 109);
+        treasure.JewelTreasureCostBtn();
+        Assert.Equal(PanelType.TreasureWinningPanel, Harness.Top);
+        Assert.Equal(new[] { 0, 30 }, new[] { Num(PropType.Key), Num(PropType.Crystal) });
     }
 
     [Fact]

@@ -61,21 +61,10 @@ public class BuildingUpgradItem : MonoBehaviour
     public void OnClick()
     {
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
-        if (GetLevel() >= maxLevel)
+        if (GetLevel() < maxLevel && PropNotEnoughPanel.ReduceOrShow(SingletonBase<PropTypeData>.Instance.GetPropType(costTypeId), GetNeedCount()))
         {
-            return;
+            SuccessUpgrade();
         }
-        PropType costType = SingletonBase<PropTypeData>.Instance.GetPropType(costTypeId);
-        int needCount = GetNeedCount();
-        int haveCount = SingletonBase<PlayerData>.Instance.GetPropNum(costType);
-        if (haveCount < needCount)
-        {
-            PropNotEnoughPanel.Instance.InitData(needCount - haveCount, costType);
-            UIManager.Instance.ShowPanel(PanelType.PropNotEnoughPanel);
-            return;
-        }
-        SingletonBase<PlayerData>.Instance.ReducePropNum(costType, needCount);
-        SuccessUpgrade();
     }
 
     /// <summary>

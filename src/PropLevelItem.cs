@@ -60,21 +60,10 @@ public class PropLevelItem : MonoBehaviour
     public void OnClick()
     {
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
-        if (!IsCanUpgrade())
+        if (IsCanUpgrade() && PropNotEnoughPanel.ReduceOrShow(GetCostType(), GetNeedCount()))
         {
-            return;
+            SuccessUpgrade();
         }
-        PropType costType = GetCostType();
-        int needCount = GetNeedCount();
-        int haveCount = SingletonBase<PlayerData>.Instance.GetPropNum(costType);
-        if (haveCount < needCount)
-        {
-            PropNotEnoughPanel.Instance.InitData(needCount - haveCount, costType);
-            UIManager.Instance.ShowPanel(PanelType.PropNotEnoughPanel);
-            return;
-        }
-        SingletonBase<PlayerData>.Instance.ReducePropNum(costType, needCount);
-        SuccessUpgrade();
     }
 
     /// <summary>

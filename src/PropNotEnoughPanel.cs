@@ -55,6 +55,20 @@ public class PropNotEnoughPanel : PanelBase {
         }
     }
 
+    /// <summary>
+    /// 花费道具：够则扣除并返回 true；不够则打开本界面（差多少补多少）并返回 false
+    /// </summary>
+    public static bool ReduceOrShow(PropType type, int needCount) {
+        int haveCount = SingletonBase<PlayerData>.Instance.GetPropNum(type);
+        if(haveCount < needCount) {
+            Instance.InitData(needCount - haveCount, type);
+            UIManager.Instance.ShowPanel(PanelType.PropNotEnoughPanel);
+            return false;
+        }
+        SingletonBase<PlayerData>.Instance.ReducePropNum(type, needCount);
+        return true;
+    }
+
     private string GetTitleName() {
         switch(lackPropType) {
             case PropType.Magnet:

@@ -21,7 +21,7 @@ namespace UnityEngine
             set { s_ResourcesRoot = value; Resources.ClearCache(); }
         }
 
-        /// <summary>Application.persistentDataPath (PlayerPrefs live there in prefs.json); default the environment
+        /// <summary>The persistent data folder (PlayerPrefs live there in prefs.json); default the environment
         /// variable UNITY_PERSISTENT_DATA_PATH, else a folder in the temp directory.</summary>
         public static string PersistentDataPath
         {

@@ -39,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Saved settings: a JSON object (key to int or string) in persistentDataPath/prefs.json, written on every change.</summary>
+    /// <summary>Saved settings: a JSON object (key to int or string) in EngineHost.PersistentDataPath/prefs.json, written on every change.</summary>
     public static class PlayerPrefs
     {
         private static readonly object s_Lock = new object();

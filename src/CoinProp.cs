@@ -151,15 +151,15 @@ public class CoinProp : PropBase
         
         if (!SingletonBase<QualitySetting>.Instance.IsLowQuality)
         {
-			if (singleTran.gameObject.activeInHierarchy)
+			if (singleTran.gameObject.activeInHierarchy || double1Tran.gameObject.activeInHierarchy)
 			{
 				singleTranRotate.y = SectionSettingData.Instance.coinRotateSpeed * deltaTime;
 				singleTran.Rotate (singleTranRotate);
 			}
 			if (double1Tran.gameObject.activeInHierarchy)
 			{
-				// The double coins copy the single coin's angle, so it keeps spinning while hidden
-				// but still active.
+				// The double coins copy the single coin's angle, so it keeps spinning while they
+				// show in its place.
 				double1Tran.localEulerAngles = singleTran.localEulerAngles;
 			}
 			if (double2Tran.gameObject.activeInHierarchy)

@@ -131,6 +131,7 @@ public class GameMaterialsController : MonoBehaviour
 	public void ChangeToStright (bool isAnim = true)
 	{
 		curSceneType = SceneType.Null;
+		DOTween.Kill("ChangeCurve");
 		if (isAnim)
 		{
 			isRealTimeControl = true;
@@ -158,6 +159,7 @@ public class GameMaterialsController : MonoBehaviour
 	/// </summary>
 	private void ChangeToCurve (CurveConfigure conf,bool isAnim = true)
 	{
+		DOTween.Kill("ChangeCurve");
 		turnOnCurve = true;
 		if(isAnim)
 		{

@@ -24,9 +24,7 @@ public class PropNotEnoughPanel : PanelBase {
     }
 
     public void InitData(int propCount, PropType type, System.Action e = null) {
-        if(e != null) {
-            Callback = e;
-        }
+        Callback = e;
         lackPropType = type;
         lackPropCount = propCount;
         titleText.text = GetTitleName();

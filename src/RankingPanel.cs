@@ -192,7 +192,7 @@ public class RankingPanel : PanelBase
 
                 itemScript.SetScore(userDict["score"].ToString());
 
-                itemScript.SetRank((int)userDict["rank"], current_user);
+                itemScript.SetRank(int.Parse(userDict["rank"].ToString()), current_user);
 
                 itemScript.SetEnergy(userDict["re_coin"].ToString());
 
@@ -200,7 +200,7 @@ public class RankingPanel : PanelBase
 
                 itemScript.SetBgImage(current_user);
 
-                itemScript.SetDanImage((int)userDict["season_dan"]);
+                itemScript.SetDanImage(int.Parse(userDict["season_dan"].ToString()));
 
                 if (current_user)
                 {
@@ -256,7 +256,7 @@ public class RankingPanel : PanelBase
 
                 itemScript.SetScore(userDict["season_score"].ToString());
 
-                itemScript.SetRank((int)userDict["rank"], current_user);
+                itemScript.SetRank(int.Parse(userDict["rank"].ToString()), current_user);
 
                 itemScript.SetEnergy(userDict["re_coin"].ToString());
 
@@ -264,7 +264,7 @@ public class RankingPanel : PanelBase
 
                 itemScript.SetBgImage(current_user);
 
-                itemScript.SetDanImage((int)userDict["season_dan"]);
+                itemScript.SetDanImage(int.Parse(userDict["season_dan"].ToString()));
 
                 if (current_user)
                 {
@@ -440,8 +440,8 @@ public class RankingPanel : PanelBase
     }
 
     /// <summary>
-    /// After the profile loads it chains to the list picked by requestType, so one tap can trigger
-    /// two requests in turn.
+    /// After the profile loads it shows and chains to the list picked by requestType, so one tap
+    /// can trigger two requests in turn.
     /// </summary>
     void OnUpdateRequestFinished(BestHTTP.HTTPRequest request, BestHTTP.HTTPResponse response)
     {
@@ -455,7 +455,7 @@ public class RankingPanel : PanelBase
                 // re_coin or re_key.
                 curUserDict = Json.Deserialize(response.DataAsText) as Dictionary<string, object>;
 
-                ShowRankPanel(RankType.Hight);
+                ShowRankPanel(requestType == RequestType.Top ? RankType.Hight : RankType.Season);
 
                 SetUserData();
 
@@ -545,8 +545,8 @@ public class RankingPanel : PanelBase
                 var responseObj = Json.Deserialize(response.DataAsText) as Dictionary<string, object>;
                 if (responseObj["result"].ToString().Equals("success"))
                 {
-                    int resultEnergy = (int)curUserDict["re_coin"];
-                    int resultCrystal = (int)curUserDict["re_key"];
+                    int resultEnergy = int.Parse(curUserDict["re_coin"].ToString());
+                    int resultCrystal = int.Parse(curUserDict["re_key"].ToString());
                     PlayerData.Instance.AddPropNum(PropType.Energy, resultEnergy);
                     PlayerData.Instance.AddPropNum(PropType.Key, resultCrystal);
 
@@ -585,7 +585,7 @@ public class RankingPanel : PanelBase
     {
         CheckRestTime();
 
-        int seasonNumberTemp = (int)curUserDict["season_number"];
+        int seasonNumberTemp = int.Parse(curUserDict["season_number"].ToString());
         if (PlayerData.Instance.GetSeasonNumber() != seasonNumberTemp)
         {
             PlayerData.Instance.SetSeasonNumber(seasonNumberTemp);
@@ -611,8 +611,8 @@ public class RankingPanel : PanelBase
         // icon.
         string danImageText = "icon_king";
         // Hidden for SeasonDan.Null only; a later profile with a real tier shows it again.
-        seasonDanImage.gameObject.SetActive((int)curUserDict["season_dan"] != (int)SeasonDan.Null);
-        switch ((int)curUserDict["season_dan"])
+        seasonDanImage.gameObject.SetActive(int.Parse(curUserDict["season_dan"].ToString()) != (int)SeasonDan.Null);
+        switch (int.Parse(curUserDict["season_dan"].ToString()))
         {
             case (int)SeasonDan.Null:
                 break;
@@ -652,7 +652,7 @@ public class RankingPanel : PanelBase
         }
         else
         {
-            totalRestTime = (int)curUserDict["restTime"];
+            totalRestTime = int.Parse(curUserDict["restTime"].ToString());
             isRunTime = true;
             SeasonReward_Sign = false;
         }

@@ -46,7 +46,7 @@ public class RankingRulePanel : PanelBase {
             Dictionary<string, object> rewardDict = Json.Deserialize(dataobj[item].ToString()) as Dictionary<string, object>;
             userDataDic[item][0].text = rewardDict["season_coin"].ToString();
             userDataDic[item][1].text = rewardDict["season_key"].ToString();
-            danImageArray[int.Parse(item) - 1].sprite = SpriteManager.Instance.GetSpriteByName(SetDanImage((int)rewardDict["did"]));
+            danImageArray[int.Parse(item) - 1].sprite = SpriteManager.Instance.GetSpriteByName(SetDanImage(int.Parse(rewardDict["did"].ToString())));
             danImageArray[int.Parse(item) - 1].SetNativeSize();
         }
     }

@@ -127,6 +127,7 @@ public class ResurreecPanel : PanelBase {
             SingletonBase<PlayerData>.Instance.ReducePropNum(PropType.Key, costKeyCount);
             StopCoroutine("CountDown");
             UIManager.Instance.HidePanel(PanelType.ResurreecPanel);
+            SingletonBase<PlayerData>.Instance.KeyChangeEvent -= ChangekeyCount;
             AudioManager.Instance.PlaySound(SoundName.ButtonClick);
             SingletonBase<GameData>.Instance.rebornTimes++;
             UIManager.Instance.isCanBack = true;
@@ -205,6 +206,7 @@ public class ResurreecPanel : PanelBase {
 
         StopCoroutine("CountDown");
         UIManager.Instance.HidePanel(PanelType.ResurreecPanel);
+        SingletonBase<PlayerData>.Instance.KeyChangeEvent -= ChangekeyCount;
         UIManager.Instance.isCanBack = true;
         SingletonBase<GameData>.Instance.rebornTimes++;
         Invoke("DelayReborn", 0.1f);

@@ -247,7 +247,9 @@ public class TreasurePanel : PanelBase
     {
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
         // Clearing the stamp before setting RemianingTime makes the handler stamp the current
-        // time, which starts a new 6-hour cooldown.
+        // time, which starts a new 6-hour cooldown. The ad offer is made again near its end.
+        isSetFreeTreasureAdvertise = false;
+        freeTreasureOpenBtn.SetActive(true);
         PlayerData.Instance.SetPreOpneFreeTreasureTime(string.Empty);
         PlayerData.Instance.SetFreeTreasureState(FreeTreasureState.RemianingTime);
         UIManager.Instance.ShowPanel(PanelType.TreasureWinningPanel);
@@ -295,9 +297,11 @@ public class TreasurePanel : PanelBase
                 TreasureWinningPanel.Instance.OpenNormalTreasure(true);
                 CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Chest_Open, new string[] { "Level", PlayerData.Instance.GetScoreMultiple().ToString() });
             }
-            // Stops the countdown and clears the stamp so the next chest's unlock starts fresh
-            // when it is opened.
+            // Stops the countdown, withdraws its ad offer and clears the stamp so the next chest's
+            // unlock starts fresh when it is opened.
             bNormalTreasureCountDown = false;
+            isSetNormalTreasureAdvertise = false;
+            normalAdvertise.SetActive(false);
             PlayerData.Instance.SetPreOpneNormalTreasureTime(string.Empty);
             PlayerData.Instance.AddNormalTreasureCount(-1);
             // If more chests are stored, the next one waits in Open. Otherwise the panel goes back
@@ -580,7 +584,7 @@ public class TreasurePanel : PanelBase
 
     /// <summary>
     /// This is called every frame while the unlock runs. The ad offer appears only when 1.5 hours
-    /// (5400 s) or less remain. Once it is shown, the flag latches it until the ad completes.
+    /// (5400 s) or less remain. Once it is shown, the flag latches it until the chest opens.
     /// </summary>
     void SetNormalTreasureAdvertise()
     {

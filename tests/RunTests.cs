@@ -413,6 +413,12 @@ public class RunTests
         Assert.Empty(curve.usingMaterialList);
 
         curve.ChangeToStright();
+        Harness.Wait(0.5f);
+        curve.ChangeCurve((SceneType)1);
+        Harness.Wait(3f);
+        Assert.True(curve.turnOnCurve);
+        Assert.Equal(offset, curve.curveOffset);
+        curve.ChangeToStright();
         Harness.Wait(3.2f);
         Assert.False(curve.turnOnCurve);
         Assert.Equal(Vector4.zero, curve.curveOffset);

@@ -374,11 +374,16 @@ public class ShopTests
         panel.ExchangeOnClick();
         Assert.True(bought);
         Assert.Equal(new[] { 3100, 18 }, new[] { Num(PropType.Energy), Num(PropType.Key) });
+        bought = false;
+        panel.InitData(100, PropType.Energy);
+        Show(PanelType.PropNotEnoughPanel);
+        panel.ExchangeOnClick();
+        Assert.False(bought);
         panel.InitData(2000, PropType.Energy);
         Show(PanelType.PropNotEnoughPanel);
         panel.ExchangeOnClick();
         Assert.Equal(PanelType.ShopPanel, Harness.Top);
-        Assert.Equal(18, Num(PropType.Key));
+        Assert.Equal(16, Num(PropType.Key));
         Close();
         panel.InitData(5, PropType.Crystal);
         Show(PanelType.PropNotEnoughPanel);
@@ -467,6 +472,28 @@ public class ShopTests
         treasure.JewelTreasureCostBtn();
         Assert.Equal(PanelType.TreasureWinningPanel, Harness.Top);
         Assert.Equal(new[] { 0, 30 }, new[] { Num(PropType.Key), Num(PropType.Crystal) });
+    }
+
+    [Fact]
+    public void TreasureAdOffersNearTheEndOfAnUnlockLeaveWithTheOpenedChest()
+    {
+        Func<double, string> ago = s => DateTime.Now.AddSeconds(-s).ToString();
+        ToMain(",\"treasure\":{\"normalCount\":2,\"normalState\":\"RemianingTimeBuy\",\"preOpenNormalTime\":\""
+            + ago(3 * 3600 - 4) + "\",\"freeState\":\"RemianingTime\",\"preOpenFreeTime\":\"" + ago(6 * 3600 - 4) + "\"}");
+        Show(PanelType.TreasurePanel);
+        TreasurePanel treasure = TreasurePanel.Instance;
+        Harness.Wait(0.5f);
+        Assert.True(treasure.normalAdvertise.activeSelf && treasure.freeAdvertise.activeSelf);
+        Assert.False(treasure.freeTreasureOpenBtn.activeSelf);
+        Harness.Wait(4f);
+        treasure.NormalTreasureBtn();
+        Close();
+        treasure.FreeTreasureBtn();
+        Close();
+        Harness.Wait(0.5f);
+        Assert.Equal(NormalTreasureState.Open, Harness.Player.GetNormalTreasureState());
+        Assert.False(treasure.normalAdvertise.activeSelf || treasure.freeAdvertise.activeSelf);
+        Assert.True(treasure.freeTreasureOpenBtn.activeSelf);
     }
 
     [Fact]

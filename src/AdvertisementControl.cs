@@ -60,9 +60,8 @@ public class AdvertisementControl : MonoSingletonBase<AdvertisementControl>
         }
         catch (System.Exception e)
         {
-            // If the call throws, the ad is reported as failed, so the caller is not left waiting.
+            // If the call throws, adFinishCallBack stays set and no result is reported here.
             Debug.Log(e.Message);
-            FailAdvertisement();
         }
     }
     /// <summary>
